@@ -35,7 +35,7 @@ public class BtnSettingBGMSE : MonoBehaviour
 		{
 			_isOn = !_isOn;
 
-			SoundManager.IsBGM = _isOn;
+			if (_soundTypeStr == "bgm") SoundManager.IsBGM = _isOn;
 
 			_OnGO.SetActive(_isOn);
 			_OffGO.SetActive(!_isOn);

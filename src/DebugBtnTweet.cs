@@ -16,7 +16,7 @@ public class DebugBtnTweet : MonoBehaviour {
 				twitterManager.StartCoroutine(twitterManager.TweetFunc("test textonly", "#ロジック2018 https://app.example/", null));
 			} else {
 				Debug.Log("DebugBtnTweet text and texture.");
-				Texture2D originTexture = Instantiate(Resources.Load<Sprite>("dailyBonus/sprite/iconInk1")).texture;
+				Texture2D originTexture = Instantiate(Resources.Load<Sprite>("dailyBonus/sprite/iconInk1").texture);
 				Debug.Log("texture : " + originTexture);
 				originTexture.filterMode = FilterMode.Point;
 				// Scales the instantiated copy to 640x640 with point filtering, so the loaded

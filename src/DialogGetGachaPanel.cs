@@ -363,8 +363,7 @@ public class DialogGetGachaPanel : MonoBehaviour {
         _btnPlay.onClick.AddListener(() => {
             StatusManager.SelectLevel = 5;
             // The question number joins the base ID without its "id" text and the one-based panel
-            // number. For example, base "id12" with panel index 3 gives 124. This differs from the
-            // BtnQuestion number, which keeps the zero-based index.
+            // number. For example, base "id12" with panel index 3 gives 124, the panel's QId "id12_4".
             StatusManager.SelectQuestion = System.Convert.ToInt32(_baseID.Replace("id", string.Empty) + (_selectUnlockNum + 1));
             StatusManager.OldSceneName = "SelectStage";
             StatusManager.NowSceneName = "Game";
@@ -411,9 +410,10 @@ public class DialogGetGachaPanel : MonoBehaviour {
             _selectDuplicateNum = selectNum;
             _dataManager.SetGachaDuplicatePanelNumFunc(_duplicateCnt + 1, qIDStr);
             // The count is read back after saving, so the check sees the incremented value. For
-            // example, 2 stored becomes 3, which triggers an unlock.
+            // example, 2 stored becomes 3, which triggers an unlock and starts the stars again.
             if (_dataManager.GetGachaDuplicatePanelNumFunc(qIDStr) >= 3)
             {
+                _dataManager.SetGachaDuplicatePanelNumFunc(0, qIDStr);
                 GetSelectPanelNumFromLockStateFunc();
             }
         }

@@ -42,6 +42,7 @@ public class DialogGetTresueBox : MonoBehaviour
 
     void Start()
     {
+        InitFunc();
     }
 
     public void InitFunc()

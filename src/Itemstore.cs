@@ -27,6 +27,7 @@ public class Itemstore : MonoBehaviour {
         nonConsumableItemCountText = GameObject.Find("NonConsumableItemCountText").GetComponent<Text>();
         customParameterText = GameObject.Find("CustomParameterText").GetComponent<Text>();
         inquiryKeyText = GameObject.Find("InquiryKeyText").GetComponent<Text>();
+        AppC.Setup(this);
 	}
 
     // Confirmを表示する

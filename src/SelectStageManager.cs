@@ -196,6 +196,7 @@ public class SelectStageManager : MonoBehaviour
 		});
 
 		_bigmodePageNum = _dataManager.GetLastSelectBigmodeNumFunc();
+		StatusManager.SelectBigmodeNum = _bigmodePageNum;
 
 		// The loading screen stays for at least 0.21 s before the list is built.
 		yield return new WaitForSeconds(0.21f);
@@ -889,9 +890,9 @@ public class SelectStageManager : MonoBehaviour
 
 					}else{
 						imageNohasPanel.sprite = spriteLock;
-						if( !_btnGetPanelExplain.enabled ){
-							// A locked panel opens the gacha dialog only while the explanation
-							// button is disabled.
+						if( !_btnGetPanelExplain.gameObject.activeSelf ){
+							// A locked panel opens the gacha dialog once the explanation
+							// button is hidden (some panel is unlocked).
 							imageNohasPanel.gameObject.AddComponent<Button>().onClick.AddListener(() => {
 								gachaManager.ShowDialogGachaFunc();
 							});

@@ -131,7 +131,7 @@ public class TitleManager : MonoBehaviour
 				nextqId = (99000 + _dataManager.GetLastSelectBigmodeNumFunc() + 1).ToString();
 				scriptName = "Q" + nextqId + "_" + lastSelectBigQuestionNum + "/SaveBlockStateImage_Q" + nextqId + "_" + lastSelectBigQuestionNum;
 
-				nextBasePath = "GameData/QuestionState/Q" + nextqId + "/" + scriptName + ".es";
+				nextBasePath = "GameData/QuestionState/Q" + nextqId + "/" + scriptName + ".png";
 
 				int input_bigmode_num = Convert.ToInt32(nextqId.Split('_')[0]) - 99000;
 				int input_stage_num = Convert.ToInt32(lastSelectBigQuestionNum);

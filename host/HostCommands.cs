@@ -1,0 +1,190 @@
+// The typed input: one command a line, run against the engine stand-in. Output goes through Debug.Log.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class HostCommands
+{
+	public const float Step = 1f / 30f;
+	Vector3 _pointer;
+
+	// Points the game at the content server and the save folder and registers scenes and resources.
+	public HostCommands(string serverUrl, string saveDir)
+	{
+		StatusManager.ServerBaseURL = serverUrl;
+		Directory.CreateDirectory(saveDir);
+		Application.persistentDataPath = saveDir;
+		Scenes.Register();
+	}
+
+	public static void Frames(int n)
+	{
+		for (int i = 0; i < n; i++) Engine.RunFrame(Step);
+	}
+
+	// Runs one command line; false after quit. A command that cannot be carried out says why.
+	public bool Run(string line)
+	{
+		string[] a = (line ?? "quit").Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (a.Length == 0 || a[0].StartsWith("#")) return true;
+		try
+		{
+			switch (a[0])
+			{
+				case "quit": return false;
+				case "load":
+					string now = SceneManager.GetActiveScene().name;
+					if (!string.IsNullOrEmpty(now)) StatusManager.OldSceneName = now;
+					StatusManager.NowSceneName = a[1];
+					SceneManager.LoadScene(a[1]);
+					Frames(2);
+					break;
+				case "wait": Frames(Math.Max(1, (int)Math.Round(F(a[1]) / Step))); break;
+				case "click": Click(Rest(line, 1)); break;
+				case "tap": Pointer(a, true); Pointer(a, false); break;
+				case "press": case "move": Pointer(a, true); break;
+				case "release": Pointer(a, false); break;
+				case "type":
+					var f = Need(a[1]).GetComponent<InputField>() ?? throw new Exception(a[1] + " has no InputField");
+					f.text = Rest(line, 2);
+					Frames(1);
+					break;
+				case "gyro":
+					Input.SetGyro(new Quaternion(F(a[1]), F(a[2]), F(a[3]), F(a[4])));
+					Frames(1);
+					break;
+				case "show":
+					var sb = new StringBuilder();
+					if (a.Length > 1) Show(Need(a[1]), 0, sb);
+					else foreach (var r in Engine.RootObjects.ToList()) if (r.activeSelf) Show(r, 0, sb);
+					Debug.Log(sb.ToString().TrimEnd('\n'));
+					break;
+				default: Debug.Log("unknown command: " + a[0] + " (load, wait, click, tap, press, move, release, type, gyro, show, quit)"); break;
+			}
+		}
+		catch (IndexOutOfRangeException) { Debug.Log("missing argument: " + line); }
+		catch (Exception e) { Debug.Log("cannot " + line.Trim() + ": " + (e is TargetEx ? e.Message : e.ToString())); }
+		return true;
+	}
+
+	class TargetEx : Exception { public TargetEx(string m) : base(m) { } }
+
+	static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+	static string Rest(string line, int skip)
+	{
+		string s = line.Trim();
+		for (int i = 0; i < skip; i++) s = s.Substring(s.IndexOf(' ') + 1).TrimStart();
+		return s;
+	}
+
+	void Pointer(string[] a, bool pressed)
+	{
+		if (a.Length > 2) _pointer = new Vector3(F(a[1]), F(a[2]), 0);
+		Input.SetMouse(_pointer, pressed);
+		Frames(2);
+	}
+
+	static void Click(string path)
+	{
+		var go = Need(path);
+		var b = go.GetComponent<Button>() ?? throw new TargetEx(path + " has no Button");
+		if (!b.enabled || !b.interactable) throw new TargetEx(path + " is not interactable");
+		b.onClick.Invoke();
+		Frames(1);
+	}
+
+	// The active object at a path of names from a root ("Canvas/btnUndo"), or whose path ends so;
+	// "name[2]" picks the third active child of that name.
+	public static GameObject Find(string path)
+	{
+		string[] parts = path.Trim('/').Split('/');
+		foreach (var root in Engine.RootObjects.ToList())
+		{
+			if (!root.activeSelf) continue;
+			var hit = Walk(root, parts, 0, true);
+			if (hit) return hit;
+		}
+		return null;
+	}
+
+	static GameObject Need(string path) => Find(path) ?? throw new TargetEx("no active object " + path);
+
+	static GameObject Walk(GameObject go, string[] parts, int i, bool anywhere)
+	{
+		if (Match(go, parts[i], out _))
+		{
+			if (i == parts.Length - 1) return go;
+			string name = parts[i + 1];
+			int seen = 0;
+			Match(null, name, out int want);
+			foreach (Transform c in Kids(go))
+				if (Match(c.gameObject, name, out _) && (want < 0 || seen++ == want))
+				{
+					var hit = Walk(c.gameObject, parts, i + 1, false);
+					if (hit) return hit;
+				}
+		}
+		if (anywhere)
+			foreach (Transform c in Kids(go))
+			{
+				var hit = Walk(c.gameObject, parts, 0, true);
+				if (hit) return hit;
+			}
+		return null;
+	}
+
+	static bool Match(GameObject go, string part, out int index)
+	{
+		index = -1;
+		int k = part.LastIndexOf('[');
+		if (k > 0 && part.EndsWith("]") && int.TryParse(part.Substring(k + 1, part.Length - k - 2), out index)) part = part.Substring(0, k);
+		return go && go.name == part;
+	}
+
+	static IEnumerable<Transform> Kids(GameObject go)
+	{
+		var t = go.transform;
+		for (int i = 0; i < t.childCount; i++)
+			if (t.GetChild(i).gameObject.activeSelf) yield return t.GetChild(i);
+	}
+
+	// One line per active object: name, screen rect (centre and size, pixels, y up), then what it shows.
+	static void Show(GameObject go, int depth, StringBuilder sb)
+	{
+		var t = go.transform;
+		var p = t.position;
+		sb.Append(' ', depth * 2).Append(go.name);
+		if (t.parent || go.GetComponent<Canvas>())
+		{
+			var rt = go.GetComponent<RectTransform>();
+			var s = t.lossyScale;
+			sb.Append(" (").Append(Mathf.RoundToInt(p.x + Screen.width / 2f)).Append(',').Append(Mathf.RoundToInt(p.y + Screen.height / 2f))
+			  .Append(' ').Append(Mathf.RoundToInt(rt.sizeDelta.x * s.x)).Append('x').Append(Mathf.RoundToInt(rt.sizeDelta.y * s.y)).Append(')');
+		}
+		float z = t.localEulerAngles.z;
+		if (Mathf.Abs(z) > 0.5f && Mathf.Abs(z - 360) > 0.5f) sb.Append(" rot=").Append(Mathf.RoundToInt(z));
+		var audio = go.GetComponent<AudioSource>();
+		if (audio && audio.isPlaying && audio.clip) sb.Append(" playing=").Append(audio.clip.name);
+		if (audio && audio.OneShotClips.Count > 0) sb.Append(" oneShots=").Append(audio.OneShotClips.Count).Append(" last=").Append(audio.OneShotClips[^1].name);
+		var b = go.GetComponent<Button>();
+		if (b) sb.Append(b.interactable ? " [button]" : " [button off]");
+		var img = go.GetComponent<Image>();
+		if (img && img.enabled && img.sprite) sb.Append(" img=").Append(img.sprite.name != "" ? img.sprite.name : img.sprite.rect.width + "x" + img.sprite.rect.height);
+		if (img && img.enabled && img.color != Color.white) sb.Append(" color=").Append(Hex(img.color));
+		var txt = go.GetComponent<Text>();
+		if (txt && txt.enabled && !string.IsNullOrEmpty(txt.text)) sb.Append(" \"").Append(txt.text.Replace("\n", "\\n")).Append('"');
+		var f = go.GetComponent<InputField>();
+		if (f) sb.Append(" input=\"").Append(f.text).Append('"');
+		sb.Append('\n');
+		foreach (Transform c in Kids(go)) if (!f || c.gameObject != f.textComponent.gameObject) Show(c.gameObject, depth + 1, sb);
+	}
+
+	static string Hex(Color c) => "#" + ((int)(c.r * 255)).ToString("x2") + ((int)(c.g * 255)).ToString("x2") + ((int)(c.b * 255)).ToString("x2") + ((int)(c.a * 255)).ToString("x2");
+}
