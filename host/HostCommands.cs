@@ -33,6 +33,7 @@ public class HostCommands
 	{
 		string[] a = (line ?? "quit").Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (a.Length == 0 || a[0].StartsWith("#")) return true;
+		string A(int i) => i < a.Length ? a[i] : throw new TargetEx("missing argument");
 		try
 		{
 			switch (a[0])
@@ -41,35 +42,34 @@ public class HostCommands
 				case "load":
 					string now = SceneManager.GetActiveScene().name;
 					if (!string.IsNullOrEmpty(now)) StatusManager.OldSceneName = now;
-					StatusManager.NowSceneName = a[1];
+					StatusManager.NowSceneName = A(1);
 					SceneManager.LoadScene(a[1]);
 					Frames(2);
 					break;
-				case "wait": Frames(Math.Max(1, (int)Math.Round(F(a[1]) / Step))); break;
-				case "click": Click(Rest(line, 1)); break;
+				case "wait": Frames(Math.Max(1, (int)Math.Round(F(A(1)) / Step))); break;
+				case "click": A(1); Click(Rest(line, 1)); break;
 				case "tap": Pointer(a, true); Pointer(a, false); break;
 				case "press": case "move": Pointer(a, true); break;
 				case "release": Pointer(a, false); break;
 				case "type":
-					var f = Need(a[1]).GetComponent<InputField>() ?? throw new Exception(a[1] + " has no InputField");
+					var f = Need(A(1)).GetComponent<InputField>() ?? throw new TargetEx(a[1] + " has no InputField");
 					f.text = Rest(line, 2);
 					Frames(1);
 					break;
 				case "gyro":
-					Input.SetGyro(new Quaternion(F(a[1]), F(a[2]), F(a[3]), F(a[4])));
+					Input.SetGyro(new Quaternion(F(A(1)), F(A(2)), F(A(3)), F(A(4))));
 					Frames(1);
 					break;
 				case "show":
 					var sb = new StringBuilder();
-					if (a.Length > 1) Show(Need(a[1]), 0, sb);
+					if (a.Length > 1) Show(Need(Rest(line, 1)), 0, sb);
 					else foreach (var r in Engine.RootObjects.ToList()) if (r.activeSelf) Show(r, 0, sb);
 					Debug.Log(sb.ToString().TrimEnd('\n'));
 					break;
 				default: Debug.Log("unknown command: " + a[0] + " (load, wait, click, tap, press, move, release, type, gyro, show, quit)"); break;
 			}
 		}
-		catch (IndexOutOfRangeException) { Debug.Log("missing argument: " + line); }
-		catch (Exception e) { Debug.Log("cannot " + line.Trim() + ": " + (e is TargetEx ? e.Message : e.ToString())); }
+		catch (Exception e) { Debug.Log("cannot " + line.Trim() + ": " + (e is TargetEx || e is FormatException ? e.Message : e.ToString())); }
 		return true;
 	}
 
@@ -77,11 +77,11 @@ public class HostCommands
 
 	static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
+	// The line after its first skip words, inner spaces kept.
 	static string Rest(string line, int skip)
 	{
-		string s = line.Trim();
-		for (int i = 0; i < skip; i++) s = s.Substring(s.IndexOf(' ') + 1).TrimStart();
-		return s;
+		string[] w = line.Trim().Split(' ', skip + 1, StringSplitOptions.RemoveEmptyEntries);
+		return w.Length > skip ? w[skip].Trim() : "";
 	}
 
 	void Pointer(string[] a, bool pressed)
@@ -96,16 +96,17 @@ public class HostCommands
 		var go = Need(path);
 		var b = go.GetComponent<Button>() ?? throw new TargetEx(path + " has no Button");
 		if (!b.enabled || !b.interactable) throw new TargetEx(path + " is not interactable");
+		if (go.transform.lossyScale.x == 0 || go.transform.lossyScale.y == 0) throw new TargetEx(path + " is not on screen yet (scale 0)");
 		b.onClick.Invoke();
 		Frames(1);
 	}
 
-	// The active object at a path of names from a root ("Canvas/btnUndo"), or whose path ends so;
-	// "name[2]" picks the third active child of that name.
+	// The active object at a path of names from a root ("Canvas/btnUndo"), or whose path ends so; of
+	// several, the last drawn (topmost). "name[2]" picks the third active child of that name.
 	public static GameObject Find(string path)
 	{
 		string[] parts = path.Trim('/').Split('/');
-		foreach (var root in Engine.RootObjects.ToList())
+		foreach (var root in Engine.RootObjects.Reverse().ToList())
 		{
 			if (!root.activeSelf) continue;
 			var hit = Walk(root, parts, 0, true);
@@ -124,7 +125,7 @@ public class HostCommands
 			string name = parts[i + 1];
 			int seen = 0;
 			Match(null, name, out int want);
-			foreach (Transform c in Kids(go))
+			foreach (Transform c in want < 0 ? Kids(go).Reverse() : Kids(go))
 				if (Match(c.gameObject, name, out _) && (want < 0 || seen++ == want))
 				{
 					var hit = Walk(c.gameObject, parts, i + 1, false);
@@ -132,7 +133,7 @@ public class HostCommands
 				}
 		}
 		if (anywhere)
-			foreach (Transform c in Kids(go))
+			foreach (Transform c in Kids(go).Reverse())
 			{
 				var hit = Walk(c.gameObject, parts, 0, true);
 				if (hit) return hit;
@@ -170,9 +171,13 @@ public class HostCommands
 		}
 		float z = t.localEulerAngles.z;
 		if (Mathf.Abs(z) > 0.5f && Mathf.Abs(z - 360) > 0.5f) sb.Append(" rot=").Append(Mathf.RoundToInt(z));
+		var liquid = go.GetComponent<LiquidVolumeFX.LiquidVolume>();
+		if (liquid) sb.Append(" liquid=").Append(liquid.level.ToString("0.00", CultureInfo.InvariantCulture));
 		var audio = go.GetComponent<AudioSource>();
 		if (audio && audio.isPlaying && audio.clip) sb.Append(" playing=").Append(audio.clip.name);
 		if (audio && audio.OneShotClips.Count > 0) sb.Append(" oneShots=").Append(audio.OneShotClips.Count).Append(" last=").Append(audio.OneShotClips[^1].name);
+		var cv = go.GetComponent<Canvas>();
+		if (cv && !cv.enabled) sb.Append(" [canvas off]");
 		var b = go.GetComponent<Button>();
 		if (b) sb.Append(b.interactable ? " [button]" : " [button off]");
 		var img = go.GetComponent<Image>();

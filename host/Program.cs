@@ -19,6 +19,7 @@ public static class Program
 		string root = Checkout();
 		server ??= new Uri(Path.Combine(root, "stubs", "server", "release") + "/").AbsoluteUri;
 		save ??= Path.Combine(root, "save");
+		if (!server.EndsWith("/")) server += "/";
 
 		var host = new HostCommands(server, save);
 		host.Run("load " + scene);

@@ -18,11 +18,9 @@ public static partial class Scenes
 
 	static void Game()
 	{
-		Kept();
 		var cam = Cam();
 		var canvas = Make.Canvas("Canvas");
 		var c = canvas.gameObject;
-		var loading = Make.Canvas("CanvasNowLoading");
 
 		// The board, drawn in this order; BlockManager and the clue managers lay it out.
 		Make.Go("HintNumBGRootGO", c, 0, 0, 0, 0);
@@ -33,7 +31,7 @@ public static partial class Scenes
 		var monitorBG = Make.Img("imageMonitorBG", c, 0, 0, 100, 100);
 		var monitor = Make.Img("imageMonitorResult", c, 0, 0, 100, 100);
 		Text T(string n) => Make.Txt(n, c, 0, 0, 200, 40);
-		var textQID = T("textQID");
+		var textQID = Make.Txt("textQID", c, -200, 540, 200, 40);
 		var textContinuity = T("textBlockContinuityStatus");
 		var textTarget = T("textTargetClearTime");
 		var textPlay = T("textPlayTime");
@@ -88,6 +86,7 @@ public static partial class Scenes
 		var result = Make.Set(Manager<ResultMonitorManager>(), "_imageBG", monitorBG, "_imageResult", monitor, "_resultTexture2D", Make.Tex());
 		var block = Make.Set(Manager<BlockManager>(), "_blockPrefab", _blockPrefab, "_blockRootGO", blockRoot, "_selectFrameGO", frame.gameObject,
 			"_resultMonitorManager", result, "_gameStatusDspManager", dsp, "_tapManager", tap);
+		Make.Set(dsp, "_blockManager", block);
 		block.SpriteBlockErase = Make.Spr("blockErase");
 		block.SpriteBlockPaint = Make.Spr("blockPaint");
 		block.SpriteBlockCross = Make.Spr("blockCross");
@@ -97,10 +96,11 @@ public static partial class Scenes
 		Make.Set(Manager<HintNumManager>(), "_fontArr", new Font[5]);
 		Make.Set(Manager<BlockLineManager>(), "_spriteLine2px", Make.Spr("line2px"), "_spriteLine4px", Make.Spr("line4px"),
 			"_parentLineRootGO", lineRoot, "_camera", cam, "_canvasRT", c.GetComponent<RectTransform>());
-		Make.Set(status, "_blockManager", block, "_questionManager", question, "_debugText", T("textDebug"), "_nowLoadingCanvas", loading,
+		Make.Set(status, "_blockManager", block, "_questionManager", question, "_debugText", Make.Txt("textDebug", c, 200, 540, 200, 40), "_nowLoadingCanvas", Resources.Load<Canvas>("Common/CanvasNowLoading"),
 			"_gameClearManager", ClearDialog(c), "_resultMonitorManager", result, "_blockHistoryManager", history,
 			"_canvasArr", new[] { canvas }, "_cameraArr", new[] { cam });
 		DebugCanvas();
+		Kept();
 	}
 
 	// The clear dialog (GameClearRootGO/AnimeRootGO/EffectRootGO) and the star particles.

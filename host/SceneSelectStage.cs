@@ -35,7 +35,6 @@ public static partial class Scenes
 
 	static void SelectStage()
 	{
-		Kept();
 		Cam();
 		var canvas = Make.Canvas("Canvas");
 		var c = canvas.gameObject;
@@ -96,6 +95,7 @@ public static partial class Scenes
 		Gacha();
 		Header(c);
 		DebugCanvas();
+		Kept();
 	}
 
 	// The panel gacha: its dialog (DialogGacha) and the result dialog (DialogGetGachaPanel).
@@ -132,6 +132,7 @@ public static partial class Scenes
 		result.gameObject.SetActive(false);
 
 		var manager = new GameObject("GachaManager").AddComponent<GachaManager>();
+		Make.Set(panel, "_gachaManager", manager);
 		manager.EffectBGRootGO = effect;
 		manager.GetPrticleGO = particle;
 		Make.Set(manager, "_dialogGacha", dialogGacha, "_btnGacha", Make.Btn("btnGacha", dialog, -110, -150, 200, 80),

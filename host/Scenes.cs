@@ -19,7 +19,7 @@ public static partial class Scenes
 		Engine.AsAsset(Prefabs);
 	}
 
-	// The managers kept across scenes: made by whichever scene loads first.
+	// The managers kept across scenes: made by whichever scene loads first (after its own objects).
 	static void Kept()
 	{
 		if (GameObject.Find("StatusManager")) return;
@@ -47,15 +47,13 @@ public static partial class Scenes
 
 	static Camera Cam() => new GameObject("Main Camera").AddComponent<Camera>();
 
-	// The common buttons at the top: treasure box, stamina purchase, rewarded ad, settings.
+	static GameObject _treasureBox;
+
+	// The common buttons at the top: treasure box (a new dialog each time: closing destroys it),
+	// stamina purchase, rewarded ad, settings.
 	static void Header(GameObject canvas)
 	{
-		var box = Make.Canvas("CanvasTreasureBox", canvas.transform);
-		var dialog = Make.Go("DialogGetTresueBox", box.gameObject, 0, 0, 560, 500).AddComponent<DialogGetTresueBox>();
-		Make.Set(dialog, "_canvas", box, "_animeRootGO", dialog.gameObject);
-		Make.Fill(dialog, dialog.gameObject, 150);
-		box.gameObject.SetActive(false);
-		Make.Btn("btnTreasureBox", canvas, -240, 520, 100, 70, () => box.gameObject.SetActive(true));
+		Make.Btn("btnTreasureBox", canvas, -240, 520, 100, 70, () => Object.Instantiate(_treasureBox).name = "CanvasTreasureBox");
 		Make.Btn("btnAddStamina", canvas, -120, 520, 100, 70).gameObject.AddComponent<BtnShowDialogAddStaminaFromCoin>();
 		Make.Btn("btnAdMovie", canvas, 0, 520, 100, 70).gameObject.AddComponent<BtnShowAdMovie>();
 		Make.Btn("btnSetting", canvas, 240, 520, 100, 70).gameObject.AddComponent<BtnSetting>();
@@ -84,21 +82,18 @@ public static partial class Scenes
 		Make.Fill(edit.AddComponent<DebugQStateControl>(), edit);
 		Make.Btn("btnClose", edit, 200, -450, 190, 40, () => edit.SetActive(false));
 		edit.SetActive(false);
-		var misc = new GameObject[8];
-		for (int i = 0; i < misc.Length; i++)
-			misc[i] = Make.Btn(new[] { "btnDeleteQStatus", "btnTimeScale0", "btnTimeScale1", "btnTimeScale2", "btnShowHistoryLog",
-				"btnShowSaveDataEdit", "btnTweetText", "btnTweetImage" }[i], c, -200 + i % 3 * 200, y - i / 3 * 45, 190, 40).gameObject;
-		misc[0].AddComponent<DebugDeleteQStatus>();
-		for (int i = 0; i < 3; i++) Make.Set(misc[1 + i].AddComponent<DebugTimeScale>(), "_timeScaleNum", i);
-		misc[4].AddComponent<DebugShowHistoryLog>();
-		Make.Set(misc[5].AddComponent<DebugBtnShowSaveDataEdit>(), "_targetGO", edit);
-		Make.Set(misc[6].AddComponent<DebugBtnTweet>(), "_isTextOnly", true);
-		misc[7].AddComponent<DebugBtnTweet>();
+		int n = 0;
+		GameObject B(string name) => Make.Btn(name, c, -200 + n % 3 * 200, y - n++ / 3 * 45, 190, 40).gameObject;
+		B("btnDeleteQStatus").AddComponent<DebugDeleteQStatus>();
+		for (int i = 0; i < 3; i++) Make.Set(B("btnTimeScale" + i).AddComponent<DebugTimeScale>(), "_timeScaleNum", i);
+		B("btnShowHistoryLog").AddComponent<DebugShowHistoryLog>();
+		Make.Set(B("btnShowSaveDataEdit").AddComponent<DebugBtnShowSaveDataEdit>(), "_targetGO", edit);
+		Make.Set(B("btnTweetText").AddComponent<DebugBtnTweet>(), "_isTextOnly", true);
+		B("btnTweetImage").AddComponent<DebugBtnTweet>();
 	}
 
 	static void Title()
 	{
-		Kept();
 		Cam();
 		var canvas = Make.Canvas("Canvas");
 		var c = canvas.gameObject;
@@ -125,16 +120,15 @@ public static partial class Scenes
 		Make.Set(new GameObject("TitleLiquidGyro").AddComponent<TitleLiquidGyro>(), "_liquidGO", Make.Img("imageLiquid", c, 0, 440, 200, 100).gameObject);
 		Header(c);
 		DebugCanvas();
+		Kept();
 	}
 
 	// The item store screen (the billing SDK's sample): texts found by name, buttons calling Itemstore.
 	static void Itemstore()
 	{
-		Kept();
 		Cam();
 		var c = Make.Canvas("Canvas").gameObject;
 		var store = Make.Go("Itemstore", c, 0, 0, 0, 0).AddComponent<Itemstore>();
-		store.gameObject.AddComponent<AppCSetup>();
 		Make.Set(store.gameObject.AddComponent<Test>(), "_text", Make.Txt("TestText", c, 0, 500, 600));
 		string[] names = { "InitResultText", "ConsumableGroupNameText", "ConsumableItemCountText", "NonConsumableGroupNameText",
 			"NonConsumableItemCountText", "CustomParameterText", "InquiryKeyText" };
@@ -149,12 +143,7 @@ public static partial class Scenes
 		var confirm = Make.Canvas("ConfirmCanvas");
 		Make.Btn("btnHideConfirm", confirm.gameObject, 0, -400, 280, 60, store.HideConfirmButton);
 		confirm.enabled = false;
-	}
-
-	// The billing SDK's scene object: sets AppC up, which answers FinishedSetupAppC to this object.
-	public class AppCSetup : MonoBehaviour
-	{
-		void Start() => AppC.Setup(this);
+		Kept();
 	}
 
 	// A persistent onClick call in a prefab: shows or hides its target (the copy's own, after Instantiate).
@@ -202,7 +191,8 @@ public static partial class Scenes
 		Reg("Common/CanvasDialogCacheClear", cache.gameObject);
 
 		var explain = Make.Canvas("DialogGetGachaPanelExplain");
-		var explainRoot = Make.Go("rootGO", explain.gameObject, 0, 0, 560, 600);
+		// The inner panel carries the name BtnGetPanelExplain looks for, so a second tap opens no second copy.
+		var explainRoot = Make.Go("DialogGetGachaPanelExplain", explain.gameObject, 0, 0, 560, 600);
 		Make.Txt("textExplain", explainRoot, 0, 150, 500, 200, "Explain");
 		Make.Set(explain.gameObject.AddComponent<DialogGetGachaPanelExplain>(), "_targetCanvas", explain, "_rootGO", explainRoot,
 			"_btnPlay", Make.Btn("btnPlay", explainRoot, -110, -200, 200, 80), "_btnClose", Make.Btn("btnClose", explainRoot, 110, -200, 200, 80));
@@ -237,6 +227,12 @@ public static partial class Scenes
 		Make.Set(inquiry.gameObject.AddComponent<BtnInquiry>(), "_textInquiryID", Make.Txt("textInquiryID", inquiry.gameObject, 0, -50, 560));
 		CloseBtn("btnClose", setting, setting);
 		Reg("Common/CanvasSetting", setting);
+
+		var box = Make.Canvas("CanvasTreasureBox");
+		var boxDialog = Make.Go("DialogGetTresueBox", box.gameObject, 0, 0, 560, 500).AddComponent<DialogGetTresueBox>();
+		Make.Set(boxDialog, "_canvas", box, "_animeRootGO", boxDialog.gameObject);
+		Make.Fill(boxDialog, boxDialog.gameObject, 150);
+		_treasureBox = box.gameObject;
 
 		QuestionButtonPrefab();
 		BlockPrefab();

@@ -1,0 +1,75 @@
+// Title scene: continue question, clear status, gyro, level buttons (jobs 10-13).
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using static TestGame;
+
+public class TitleTests
+{
+	[Fact]
+	public void ContinueQuestionAndStartSpendsStamina()
+	{
+		Start("Title");
+		Assert.Equal(10001, StatusManager.SelectQuestion);
+		var data = Kept<DataManager>();
+		data.SetSaveClearQuestionIsClearFunc(true, "10001");
+		Run("load Title");
+		Assert.Equal(10002, StatusManager.SelectQuestion);
+
+		data.SetLastSelectStageLevelFunc(3);
+		ES2.Save(new Texture2D(15, 15), "GameData/QuestionState/Q30001/SaveBlockStateImage_Q30001.png");
+		data.SetStaminaCntNumFunc(1);
+		Run("load Title");
+		Assert.Equal(30001, StatusManager.SelectQuestion);
+		Assert.Equal("stripes", StatusManager.SelectQuestionName);
+		Assert.Equal(15, Get<Image>("imageLastPlayQuestion").sprite.texture.width);
+		Assert.False(Get<Image>("btnStart").enabled);
+		Run("click btnStart");
+		Assert.Equal(0, data.GetStaminaCntNumFunc());
+		Assert.Equal("Game", SceneManager.GetActiveScene().name);
+
+		Run("load Title");
+		Run("click btnStart");
+		Assert.NotNull(Find("CanvasDialogPurchaseStamina"));
+		Assert.Equal("Title", SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
+	public void ClearStatusCountsUp()
+	{
+		Start("Title");
+		Kept<DataManager>().SetSaveClearQuestionIsClearFunc(true, "10002");
+		Run("load Title");
+		Wait(1);
+		int mid = int.Parse(Text("textLv1").TrimEnd('%'));
+		Wait(3);
+		Assert.InRange(mid, 1, 49);
+		Assert.Equal("50%", Text("textLv1"));
+		Assert.Equal(0.5f, Get<LiquidVolumeFX.LiquidVolume>("liquidLv1").level, 3);
+		Assert.Equal("0%", Text("textLv2"));
+	}
+
+	[Fact]
+	public void GyroTurnsLiquid()
+	{
+		Start("Title");
+		var liquid = Find("imageLiquid").transform;
+		// Upright, then rolled 30 degrees about the screen's normal.
+		Run("gyro 0.707107 0 0 0.707107");
+		Assert.Equal(90f, liquid.localEulerAngles.z, 1);
+		Run("gyro 0.683013 -0.183013 0.183013 0.683013");
+		Assert.Equal(60f, liquid.localEulerAngles.z, 1);
+	}
+
+	[Fact]
+	public void LevelButtonOpensStageSelect()
+	{
+		Start("Title");
+		Run("click btnPlayLv2");
+		Wait(1);
+		Assert.Equal("SelectStage", SceneManager.GetActiveScene().name);
+		Assert.Equal(2, StatusManager.SelectLevel);
+		Assert.Equal("No.001", Text("content/btnQuestion(Clone)/textQNum"));
+	}
+}
