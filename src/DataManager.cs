@@ -110,6 +110,28 @@ public class DataManager : MonoBehaviour
 	public void SetCheckDateTimeFunc(string key, DateTime dateTime) { SaveFunc(dateTime, "CheckDateTime/" + key + ".es"); }
 
 	/// <summary>
+	/// 前回チェック(key)からの経過時間分 num を recoverSec ごとに1回復（maxNum まで）。満タンの間は時間を貯めない
+	/// </summary>
+	public int RecoverByTimeFunc(int num, int maxNum, int recoverSec, string key)
+	{
+		DateTime now = DateTime.Now;
+		if (num >= maxNum)
+		{
+			SetCheckDateTimeFunc(key, now);
+			return num;
+		}
+		DateTime lastTime = GetCheckDateTimeFunc(key);
+		long addNum = (now - lastTime).Ticks / TimeSpan.TicksPerSecond / recoverSec;
+		if (addNum <= 0)
+		{
+			return num;
+		}
+		num = (int)Math.Min(maxNum, num + addNum);
+		SetCheckDateTimeFunc(key, num >= maxNum ? now : lastTime.AddSeconds(addNum * recoverSec));
+		return num;
+	}
+
+	/// <summary>
 	/// プレイ途中の盤面画像をPNGで保存（パスは GameData/ から）
 	/// </summary>
 	public void SetSaveBlcokStateImageQFunc(Texture2D texture, string path)

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class StaminaManager : MonoBehaviour
@@ -38,22 +37,6 @@ public class StaminaManager : MonoBehaviour
 		{
 			_dataManager = GameObject.Find("DataManager").GetComponent<DataManager>();
 		}
-		int num = _dataManager.GetStaminaCntNumFunc();
-		DateTime now = DateTime.Now;
-		// 満タンの間は時間を貯めない
-		if (num >= _maxStaminaNum)
-		{
-			_dataManager.SetCheckDateTimeFunc(_checkTimeKey, now);
-			return;
-		}
-		DateTime lastTime = _dataManager.GetCheckDateTimeFunc(_checkTimeKey);
-		long addNum = (now - lastTime).Ticks / TimeSpan.TicksPerSecond / _recoverSec;
-		if (addNum <= 0)
-		{
-			return;
-		}
-		num = (int)Math.Min(_maxStaminaNum, num + addNum);
-		_dataManager.SetStaminaCntNumFunc(num);
-		_dataManager.SetCheckDateTimeFunc(_checkTimeKey, num >= _maxStaminaNum ? now : lastTime.AddSeconds(addNum * _recoverSec));
+		_dataManager.SetStaminaCntNumFunc(_dataManager.RecoverByTimeFunc(_dataManager.GetStaminaCntNumFunc(), _maxStaminaNum, _recoverSec, _checkTimeKey));
 	}
 }

@@ -48,22 +48,6 @@ public class TreasureBoxManager : MonoBehaviour
 		{
 			_dataManager = GameObject.Find("DataManager").GetComponent<DataManager>();
 		}
-		int num = _dataManager.GetCntNumFunc(_numKey);
-		DateTime now = DateTime.Now;
-		// 満タンの間は時間を貯めない
-		if (num >= _maxTreasureBoxNum)
-		{
-			_dataManager.SetCheckDateTimeFunc(_checkTimeKey, now);
-			return;
-		}
-		DateTime lastTime = _dataManager.GetCheckDateTimeFunc(_checkTimeKey);
-		long addNum = (now - lastTime).Ticks / TimeSpan.TicksPerSecond / _recoverSec;
-		if (addNum <= 0)
-		{
-			return;
-		}
-		num = (int)Math.Min(_maxTreasureBoxNum, num + addNum);
-		_dataManager.SetCntNumFunc(_numKey, num);
-		_dataManager.SetCheckDateTimeFunc(_checkTimeKey, num >= _maxTreasureBoxNum ? now : lastTime.AddSeconds(addNum * _recoverSec));
+		_dataManager.SetCntNumFunc(_numKey, _dataManager.RecoverByTimeFunc(_dataManager.GetCntNumFunc(_numKey), _maxTreasureBoxNum, _recoverSec, _checkTimeKey));
 	}
 }
