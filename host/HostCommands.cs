@@ -18,8 +18,7 @@ public class HostCommands
 	public HostCommands(string serverUrl, string saveDir)
 	{
 		StatusManager.ServerBaseURL = serverUrl;
-		Directory.CreateDirectory(saveDir);
-		Application.persistentDataPath = saveDir;
+		Application.persistentDataPath = Directory.CreateDirectory(saveDir).FullName;
 		Scenes.Register();
 	}
 
