@@ -11,7 +11,7 @@ using UnityEngine.UI;
 
 public class HostCommands
 {
-	public const float Step = 1f / 30f;
+	const float Step = 1f / 30f;
 	Vector3 _pointer;
 
 	// Points the game at the content server and the save folder and registers scenes and resources.

@@ -34,7 +34,7 @@ public static class Program
 	}
 
 	// The checkout: the folder holding Game.sln above the working folder, the program or its source.
-	public static string Checkout([CallerFilePath] string source = "")
+	static string Checkout([CallerFilePath] string source = "")
 	{
 		foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory, Path.GetDirectoryName(source) })
 			for (var d = new DirectoryInfo(start ?? "."); d != null; d = d.Parent)

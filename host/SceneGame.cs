@@ -96,7 +96,7 @@ public static partial class Scenes
 		Make.Set(Manager<HintNumManager>(), "_fontArr", new Font[5]);
 		Make.Set(Manager<BlockLineManager>(), "_spriteLine2px", Make.Spr("line2px"), "_spriteLine4px", Make.Spr("line4px"),
 			"_parentLineRootGO", lineRoot, "_camera", cam, "_canvasRT", c.GetComponent<RectTransform>());
-		Make.Set(status, "_blockManager", block, "_questionManager", question, "_debugText", Make.Txt("textDebug", c, 200, 540, 200, 40), "_nowLoadingCanvas", Resources.Load<Canvas>("Common/CanvasNowLoading"),
+		Make.Set(status, "_blockManager", block, "_questionManager", question, "_debugText", Make.Txt("textDebug", c, 200, 540, 200, 40),
 			"_gameClearManager", ClearDialog(c), "_resultMonitorManager", result, "_blockHistoryManager", history,
 			"_canvasArr", new[] { canvas }, "_cameraArr", new[] { cam });
 		DebugCanvas();

@@ -77,10 +77,9 @@ public static partial class Scenes
 		var complete = Make.Go("BigmodeComplete", c, 0, 0, 640, 1136).AddComponent<BigmodeComplete>();
 		Make.Fill(complete, complete.gameObject, 300);
 
-		var loading = Make.Canvas("CanvasNowLoading");
-		Make.Txt("textNowLoading", loading.gameObject, 0, 0, 400, 60, "Now Loading...");
+		var loading = Loading();
 
-		var manager = new GameObject("SelectStageManager").AddComponent<SelectStageManager>();
+		var manager = Manager<SelectStageManager>();
 		Make.Set(manager, "_btnQPrefabGO", _btnQPrefab, "_btnRootGO", content, "_btnRootBigmodeGO", bigPanels, "_bg", bg, "_headerBG", header,
 			"_backBtnBG", back, "_imageBigmodeBW", bw, "_imageBigmodeName", name, "_bigmodeComplete", complete, "_textClearState", text,
 			"_scrollViewContenGO", content, "_scrollViewBtnContenGO", levelStrip, "_nowLoadingCanvas", loading, "_btnBackBigmode", prev,
@@ -131,7 +130,7 @@ public static partial class Scenes
 		Make.Fill(panel, p, -520);
 		result.gameObject.SetActive(false);
 
-		var manager = new GameObject("GachaManager").AddComponent<GachaManager>();
+		var manager = Manager<GachaManager>();
 		Make.Set(panel, "_gachaManager", manager);
 		manager.EffectBGRootGO = effect;
 		manager.GetPrticleGO = particle;

@@ -1,6 +1,5 @@
 // The scenes and prefabs, built in code as Unity would load them: Title, SelectStage, Game and the
 // item store screen (Itemstore), plus the shared parts and the Resources prefabs.
-using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -34,12 +33,12 @@ public static partial class Scenes
 			typeof(PurchaseManager), typeof(AdManager), typeof(AdMovieManager), typeof(ColorManager) })
 			K(t.Name).AddComponent(t);
 		var sound = K("SoundManager").AddComponent<SoundManager>();
-		Make.Set(sound, "_audioSourceBGM", Make.Go("AudioBGM", sound.transform).AddComponent<AudioSource>(),
-			"_audioSourceSE", Make.Go("AudioSE", sound.transform).AddComponent<AudioSource>());
+		Make.Set(sound, "_audioSourceBGM", Make.Go("AudioBGM", sound.gameObject).AddComponent<AudioSource>(),
+			"_audioSourceSE", Make.Go("AudioSE", sound.gameObject).AddComponent<AudioSource>());
 		foreach (var clip in new[] { "bgmTitle", "bgmSelectStage", "bgmGame", "seClick", "seParticle", "seParticle2", "seGameClear", "seGachaJingle" })
 			Make.Set(sound, "_" + clip, Make.Clip(clip));
 		var error = K("ErrorDialogManager").AddComponent<ErrorDialogManager>();
-		var dialog = Make.Canvas("CanvasErrorDialog", error.transform);
+		var dialog = Make.Canvas("CanvasErrorDialog", error.gameObject);
 		Make.Set(error, "_canvasDialog", dialog, "_textMessage", Make.Txt("textMessage", dialog.gameObject, 0, 60, 560, 160),
 			"_btnOK", Make.Btn("btnOK", dialog.gameObject, 0, -80, 200, 80));
 		K("ConsoleProRemoteServer").AddComponent<FlyingWormConsole3.ConsoleProRemoteServer>();
@@ -116,8 +115,8 @@ public static partial class Scenes
 			Make.Set(Make.Btn("btnPlayLv" + (i + 1), c, -240 + i * 120, -340, 110, 70).gameObject.AddComponent<BtnTitlePlayLv>(),
 				"_levelNum", i + 1, "_oldSceneName", "Title", "_newSceneName", "SelectStage");
 		}
-		Make.Set(new GameObject("TitleClearStatusManager").AddComponent<TitleClearStatusManager>(), "_textArr", texts, "_liquidVolumeArr", liquids);
-		Make.Set(new GameObject("TitleLiquidGyro").AddComponent<TitleLiquidGyro>(), "_liquidGO", Make.Img("imageLiquid", c, 0, 440, 200, 100).gameObject);
+		Make.Set(Manager<TitleClearStatusManager>(), "_textArr", texts, "_liquidVolumeArr", liquids);
+		Make.Set(Manager<TitleLiquidGyro>(), "_liquidGO", Make.Img("imageLiquid", c, 0, 440, 200, 100).gameObject);
 		Header(c);
 		DebugCanvas();
 		Kept();
@@ -146,20 +145,23 @@ public static partial class Scenes
 		Kept();
 	}
 
-	// A persistent onClick call in a prefab: shows or hides its target (the copy's own, after Instantiate).
+	// A persistent onClick call in a prefab: hides its target (the copy's own, after Instantiate).
 	public class ClickSetActive : MonoBehaviour
 	{
 		public GameObject Target;
-		public bool Active;
-		void Awake() => GetComponent<Button>().onClick.AddListener(() => Target.SetActive(Active));
+		void Awake() => GetComponent<Button>().onClick.AddListener(() => Target.SetActive(false));
 	}
 
-	static Button CloseBtn(string name, GameObject parent, GameObject target, float x = 0, float y = -400)
+	static void CloseBtn(GameObject target)
 	{
-		var b = Make.Btn(name, parent, x, y, 200, 80);
-		var c = b.gameObject.AddComponent<ClickSetActive>();
-		c.Target = target;
-		return b;
+		Make.Btn("btnClose", target, 0, -400, 200, 80).gameObject.AddComponent<ClickSetActive>().Target = target;
+	}
+
+	static Canvas Loading()
+	{
+		var loading = Make.Canvas("CanvasNowLoading");
+		Make.Txt("textNowLoading", loading.gameObject, 0, 0, 400, 60, "Now Loading...");
+		return loading;
 	}
 
 	// The Resources prefabs and sprites (built as assets).
@@ -169,18 +171,16 @@ public static partial class Scenes
 		foreach (var s in new[] { "StageSelect/imageNoClear", "StageSelect/imageLock", "dailyBonus/sprite/iconInk1" })
 			Reg(s, Make.Spr(s.Substring(s.LastIndexOf('/') + 1)));
 
-		var loading = Make.Canvas("CanvasNowLoading").gameObject;
-		Make.Txt("textNowLoading", loading, 0, 0, 400, 60, "Now Loading...");
-		Reg("Common/CanvasNowLoading", loading);
+		Reg("Common/CanvasNowLoading", Loading().gameObject);
 
 		var review = Make.Canvas("CanvasReview").gameObject;
 		Make.Txt("textReview", review, 0, 100, 560, 160, "Review");
-		CloseBtn("btnClose", review, review);
+		CloseBtn(review);
 		Reg("Common/CanvasReview", review);
 
 		var stamina = Make.Canvas("CanvasDialogPurchaseStamina").gameObject;
 		Make.Txt("textStamina", stamina, 0, 100, 560, 160, "Stamina");
-		CloseBtn("btnClose", stamina, stamina);
+		CloseBtn(stamina);
 		Reg("Common/CanvasDialogPurchaseStamina", stamina);
 
 		var cache = Make.Canvas("CanvasDialogCacheClear");
@@ -225,7 +225,7 @@ public static partial class Scenes
 		Row("btnRestore").gameObject.AddComponent<BtnSettingRestore>();
 		var inquiry = Row("btnInquiry");
 		Make.Set(inquiry.gameObject.AddComponent<BtnInquiry>(), "_textInquiryID", Make.Txt("textInquiryID", inquiry.gameObject, 0, -50, 560));
-		CloseBtn("btnClose", setting, setting);
+		CloseBtn(setting);
 		Reg("Common/CanvasSetting", setting);
 
 		var box = Make.Canvas("CanvasTreasureBox");

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class DataManager : MonoBehaviour
 {
-	private const string BASE_PATH = "GameData/";
+	private const string _basePath = "GameData/";
 
 	private void Awake()
 	{
@@ -15,12 +15,12 @@ public class DataManager : MonoBehaviour
 
 	private T LoadFunc<T>(string path, T defVal)
 	{
-		return ES2.Exists(BASE_PATH + path) ? ES2.Load<T>(BASE_PATH + path) : defVal;
+		return ES2.Exists(_basePath + path) ? ES2.Load<T>(_basePath + path) : defVal;
 	}
 
 	private void SaveFunc<T>(T val, string path)
 	{
-		ES2.Save(val, BASE_PATH + path);
+		ES2.Save(val, _basePath + path);
 	}
 
 	/// <summary>
@@ -152,6 +152,6 @@ public class DataManager : MonoBehaviour
 	/// </summary>
 	public void DeleteLocalCacheFunc()
 	{
-		ES2.Delete(BASE_PATH + "LocalCacheQData/");
+		ES2.Delete(_basePath + "LocalCacheQData/");
 	}
 }

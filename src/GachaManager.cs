@@ -29,7 +29,7 @@ public class GachaManager : MonoBehaviour
 	[SerializeField] GameObject _corectParticleGO;
 
 	// 1回のダイヤ数
-	private const int GachaDiaNum = 10;
+	private const int _gachaDiaNum = 10;
 
 	Transform _particleTargetTr;
 	DiaManager _diaManager;
@@ -77,7 +77,7 @@ public class GachaManager : MonoBehaviour
 		_soundManager.PlayClickSEFunc( gameObject );
 		EffectBGRootGO.SetActive( false );
 		_dialogGacha.gameObject.SetActive( true );
-		_textDiaNum.text = "ダイヤ" + GachaDiaNum + "個でパネルを1枚引きます\n所持ダイヤ：" + _diaManager.GetTotalDiaNumFunc();
+		_textDiaNum.text = "ダイヤ" + _gachaDiaNum + "個でパネルを1枚引きます\n所持ダイヤ：" + _diaManager.GetTotalDiaNumFunc();
 	}
 
 	/// <summary>
@@ -85,11 +85,11 @@ public class GachaManager : MonoBehaviour
 	/// </summary>
 	void GachaFunc(){
 		_soundManager.PlayClickSEFunc( gameObject );
-		if( _diaManager.GetTotalDiaNumFunc() < GachaDiaNum ){
+		if( _diaManager.GetTotalDiaNumFunc() < _gachaDiaNum ){
 			_textDiaNum.text = "ダイヤが足りません\n所持ダイヤ：" + _diaManager.GetTotalDiaNumFunc();
 			return;
 		}
-		_diaManager.AddDiaFunc( -GachaDiaNum );
+		_diaManager.AddDiaFunc( -_gachaDiaNum );
 
 		// ページ番号はベースID（"_"の前）の出てきた順
 		int pageNum = _dataManager.GetLastSelectBigmodeNumFunc();

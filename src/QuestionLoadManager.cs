@@ -18,10 +18,10 @@ public class QuestionLoadManager : MonoBehaviour
 	}
 
 	// 問題リストのファイル名
-	private const string QUESTION_LIST_FILE_NAME = "questionList.json";
+	private const string _questionListFileName = "questionList.json";
 
 	// 読み込み済み
-	public bool IsLoaded;
+	public bool IsLoaded { get { return StatusManager.IsInitedJsonFile; } }
 
 	private void Awake()
 	{
@@ -44,7 +44,7 @@ public class QuestionLoadManager : MonoBehaviour
 		{
 			serverURL = serverURL.Replace("release", "dev");
 		}
-		WWW www = new WWW(serverURL + QUESTION_LIST_FILE_NAME);
+		WWW www = new WWW(serverURL + _questionListFileName);
 		while (!www.isDone)
 		{
 			yield return null;
@@ -74,7 +74,6 @@ public class QuestionLoadManager : MonoBehaviour
 			}
 		}
 		statusManager.QuestionDataListsArr = questionDataListsArr;
-		IsLoaded = true;
 		StatusManager.IsInitedJsonFile = true;
 
 		// 開いているシーンの初期化（どちらも読み込みを待っている）

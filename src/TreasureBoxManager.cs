@@ -36,7 +36,7 @@ public class TreasureBoxManager : MonoBehaviour
 			return "00:00";
 		}
 		int remainSec = _recoverSec - (int)(DateTime.Now - _dataManager.GetCheckDateTimeFunc(_checkTimeKey)).TotalSeconds;
-		return (remainSec / 60).ToString().PadLeft(2, '0') + ":" + (remainSec % 60).ToString().PadLeft(2, '0');
+		return (remainSec / 60).ToString("00") + ":" + (remainSec % 60).ToString("00");
 	}
 
 	/// <summary>

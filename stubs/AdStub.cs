@@ -13,6 +13,6 @@ public static class AdStub
     public static void ShowRewarded(Action<bool> onClosed)
     {
         Debug.Log("Ad: rewarded movie not shown (stand-in)");
-        if (onClosed != null) onClosed(false);
+        onClosed(false);
     }
 }

@@ -189,12 +189,18 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        private static Tweener V3(Transform tr, Func<Vector3> get, Action<Vector3> set, Vector3 end, float duration, bool snapping = false)
+        private static Tweener V3(Transform tr, Func<Vector3> get, Action<Vector3> set, Vector3 end, float duration)
+        {
+            return DOTween.Make<Vector3, NoOptions>(tr, get, (s, e) => set(s + (end - s) * e), duration);
+        }
+
+        // Only y moves; x and z stay as they are now.
+        private static Tweener Y(Transform tr, Func<Vector3> get, Action<Vector3> set, float end, float duration)
         {
             return DOTween.Make<Vector3, NoOptions>(tr, get, (s, e) =>
             {
-                Vector3 v = s + (end - s) * e;
-                set(snapping ? new Vector3(Mathf.Round(v.x), Mathf.Round(v.y), Mathf.Round(v.z)) : v);
+                Vector3 v = get();
+                set(new Vector3(v.x, s.y + (end - s.y) * e, v.z));
             }, duration);
         }
 
@@ -208,34 +214,25 @@ namespace DG.Tweening
             return DOScale(tr, new Vector3(endValue, endValue, endValue), duration);
         }
 
-        public static Tweener DOLocalMove(this Transform tr, Vector3 endValue, float duration, bool snapping = false)
+        // Callers pass snapping false only.
+        public static Tweener DOLocalMove(this Transform tr, Vector3 endValue, float duration, bool snapping)
         {
-            return V3(tr, () => tr.localPosition, v => tr.localPosition = v, endValue, duration, snapping);
+            return V3(tr, () => tr.localPosition, v => tr.localPosition = v, endValue, duration);
         }
 
         public static Tweener DOLocalMoveY(this Transform tr, float endValue, float duration, bool snapping = false)
         {
-            return DOTween.Make<Vector3, NoOptions>(tr, () => tr.localPosition, (s, e) =>
-            {
-                Vector3 v = tr.localPosition;
-                float y = s.y + (endValue - s.y) * e;
-                tr.localPosition = new Vector3(v.x, snapping ? Mathf.Round(y) : y, v.z);
-            }, duration);
+            return Y(tr, () => tr.localPosition, v => tr.localPosition = v, endValue, duration);
         }
 
-        public static Tweener DOMove(this Transform tr, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOMove(this Transform tr, Vector3 endValue, float duration)
         {
-            return V3(tr, () => tr.position, v => tr.position = v, endValue, duration, snapping);
+            return V3(tr, () => tr.position, v => tr.position = v, endValue, duration);
         }
 
-        public static Tweener DOMoveY(this Transform tr, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveY(this Transform tr, float endValue, float duration)
         {
-            return DOTween.Make<Vector3, NoOptions>(tr, () => tr.position, (s, e) =>
-            {
-                Vector3 v = tr.position;
-                float y = s.y + (endValue - s.y) * e;
-                tr.position = new Vector3(v.x, snapping ? Mathf.Round(y) : y, v.z);
-            }, duration);
+            return Y(tr, () => tr.position, v => tr.position = v, endValue, duration);
         }
 
         // Fast: each angle turns the short way round to its end value.
@@ -248,10 +245,9 @@ namespace DG.Tweening
             }, duration);
         }
 
-        public static int DOKill(this Component target, bool complete = false)
+        public static void DOKill(this Component target)
         {
             DOTween.Kill(target);
-            return 0;
         }
     }
 
@@ -296,18 +292,15 @@ namespace DG.Tweening
         }
     }
 
-    // DOTween's DOTweenAnimation component: a tween set up in the scene; here it scales its transform to endValueV3.
+    // DOTween's DOTweenAnimation component: a tween set up in the scene; here it scales its transform to 1.
     public class DOTweenAnimation : MonoBehaviour
     {
         public float delay;
         public float duration = 1f;
-        public Ease easeType = Ease.OutQuad;
-        public int loops = 1;
-        public Vector3 endValueV3 = Vector3.one;
 
         public void CreateTween()
         {
-            transform.DOScale(endValueV3, duration).SetDelay(delay).SetEase(easeType).SetLoops(loops);
+            transform.DOScale(1f, duration).SetDelay(delay);
         }
     }
 }

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 
@@ -193,14 +192,14 @@ namespace UnityEngine
                 if (kv.Key is Component && !(kv.Key is Transform)) CopyFields(kv.Key, kv.Value, map);
         }
 
-        // Serialized fields: public or [SerializeField], not static/readonly/[NonSerialized].
+        // Serialized fields: public or [SerializeField], not static/readonly.
         static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
         {
-            for (Type t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
+            for (Type t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     object v;
-                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
+                    if (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
                     if (CopyValue(f.GetValue(src), f.FieldType, map, out v)) f.SetValue(dst, v);
                 }
         }
@@ -213,12 +212,10 @@ namespace UnityEngine
 
         static bool Serializable(Type ft)
         {
-            if (ft.IsPrimitive || ft.IsEnum || ft == typeof(string) || ft.IsValueType) return true;
+            if (ft.IsValueType || ft == typeof(string)) return true;
             if (typeof(Object).IsAssignableFrom(ft) || typeof(UnityEvent).IsAssignableFrom(ft)) return true;
             Type e = ElementType(ft);
-            if (e != null) return ElementType(e) == null && Serializable(e);
-            return ft.IsClass && ft.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(ft)
-                && ft.IsDefined(typeof(SerializableAttribute), false);
+            return e != null && ElementType(e) == null && Serializable(e);
         }
 
         static bool CopyValue(object v, Type ft, Dictionary<Object, Object> map, out object r)
@@ -236,32 +233,23 @@ namespace UnityEngine
                 for (int i = 0; i < a.Length; i++) { object x; CopyValue(a.GetValue(i), e, map, out x); n.SetValue(x, i); }
                 r = n;
             }
-            else if (e != null)
+            else
             {
                 var n = (IList)Activator.CreateInstance(ft);
                 foreach (object i in (IList)v) { object x; CopyValue(i, e, map, out x); n.Add(x); }
                 r = n;
             }
-            else
-            {
-                Type t = v.GetType();
-                r = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                    ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
-                CopyFields(v, r, map);
-            }
             return true;
         }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float _seconds;
         public WaitForSeconds(float seconds) { _seconds = seconds; }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
         readonly MonoBehaviour _owner;
@@ -321,19 +309,17 @@ namespace UnityEngine
     {
         static readonly Stopwatch _clock = Stopwatch.StartNew();
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static float realtimeSinceStartup { get { return (float)_clock.Elapsed.TotalSeconds; } }
 
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
         }
 
-        internal static void Reset() { deltaTime = unscaledDeltaTime = time = 0f; timeScale = 1f; }
+        internal static void Reset() { deltaTime = time = 0f; timeScale = 1f; }
     }
 
     public static class Debug

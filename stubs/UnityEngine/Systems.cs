@@ -52,7 +52,7 @@ namespace UnityEngine
         public Quaternion attitude { get; internal set; } = Quaternion.identity;
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -63,8 +63,8 @@ namespace UnityEngine
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
     }
 
-    public enum DeviceType { Unknown, Handheld, Console, Desktop }
-    public enum GraphicsDeviceType { Null = 4 }
+    public enum DeviceType { Desktop }
+    public enum GraphicsDeviceType { Null }
 
     // This machine's values; there is no graphics device.
     public static class SystemInfo
@@ -163,8 +163,7 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         public Vector3 ScreenToWorldPoint(Vector3 p) { return new Vector3(p.x - Screen.width / 2f, p.y - Screen.height / 2f, 0); }
-        public Vector3 WorldToScreenPoint(Vector3 p) { return new Vector3(p.x + Screen.width / 2f, p.y + Screen.height / 2f, 0); }
-        public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(p), new Vector3(0, 0, 1)); }
+        public Ray ScreenPointToRay(Vector3 p) { return new Ray { origin = ScreenToWorldPoint(p) }; }
     }
 
     public class Collider : Behaviour { }
@@ -223,9 +222,8 @@ namespace UnityEngine
     public sealed class ParticleSystem : Component
     {
         [SerializeField] float _startDelayMultiplier;
-        public bool isPlaying { get; private set; }
         public MainModule main { get { return new MainModule(this); } }
-        public void Play() { isPlaying = true; }
+        public void Play() { }
 
         public struct MainModule
         {
@@ -244,7 +242,6 @@ namespace UnityEngine
     public sealed class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
         public bool loop;
         public bool isPlaying { get; private set; }
         public readonly List<AudioClip> OneShotClips = new List<AudioClip>();

@@ -6,8 +6,8 @@ using StbImageWriteSharp;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { RGBA32 = 4, ARGB32 = 5 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum TextureFormat { RGBA32, ARGB32 }
+    public enum FilterMode { Point, Bilinear }
     public enum TextureWrapMode { Repeat, Clamp }
 
     public class Texture : Object
@@ -83,12 +83,11 @@ namespace UnityEngine
 
         public void Apply() { }
 
-        public bool Resize(int width, int height)
+        public void Resize(int width, int height)
         {
             _w = width;
             _h = height;
             _px = new byte[width * height * 4];
-            return true;
         }
 
         // Raw data of mip level 0 in the texture's own byte order.

@@ -5,7 +5,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft, MiddleCenter }
 }
 
 namespace UnityEngine.Events
@@ -70,7 +70,7 @@ namespace UnityEngine.UI
 
         public bool interactable = true;
         [SerializeField] ButtonClickedEvent _onClick = new ButtonClickedEvent();
-        public ButtonClickedEvent onClick { get { return _onClick; } set { _onClick = value; } }
+        public ButtonClickedEvent onClick { get { return _onClick; } }
     }
 
     public class InputField : MonoBehaviour
