@@ -27,10 +27,6 @@ public class SoundManager : MonoBehaviour
 	private void Awake()
 	{
 		DontDestroyOnLoad(gameObject);
-	}
-
-	private void Start()
-	{
 		IsBGM = GetDataManagerFunc().GetSettingStateFunc("bgm");
 	}
 

@@ -43,8 +43,9 @@ public class CommonTests
 		Assert.True(Logged("OpenURL: mailto:"));
 		Assert.True(Logged(key));
 
-		Run("load Title");
-		Assert.False(bgm.isPlaying);
+		// Saved off: a new run starts silent.
+		Restart("Title");
+		Assert.False(Find("SoundManager/AudioBGM").GetComponent<AudioSource>().isPlaying);
 		Run("click btnSetting");
 		Assert.NotNull(Find("btnSE/Off"));
 	}

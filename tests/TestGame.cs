@@ -27,8 +27,6 @@ public static class TestGame
 	// the question list is in.
 	public static HostCommands Start(string scene = "Title", params string[] drop)
 	{
-		Engine.Reset();
-		Statics();
 		Log.Clear();
 		Debug.LogHandler = Log.Add;
 		if (_root != null && Directory.Exists(_root)) Directory.Delete(_root, true);
@@ -36,6 +34,14 @@ public static class TestGame
 		Save = Path.Combine(_root, "save");
 		Server = Path.Combine(_root, "server") + "/";
 		Content(Server, drop);
+		return Restart(scene);
+	}
+
+	// A new run of the game (engine and statics reset) on the same save folder and content.
+	public static HostCommands Restart(string scene)
+	{
+		Engine.Reset();
+		Statics();
 		Host = new HostCommands(new Uri(Server).AbsoluteUri, Save);
 		Run("load " + scene);
 		Until(() => StatusManager.IsInitedJsonFile);
