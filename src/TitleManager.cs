@@ -260,6 +260,7 @@ public class TitleManager : MonoBehaviour
 		}
 		else if (lvNum == 5)
 		{
+			StatusManager.SelectBigmodeNum = _dataManager.GetLastSelectBigmodeNumFunc();
 			int bigmodeQNum = 99000 + _dataManager.GetLastSelectBigmodeNumFunc() + 1;
 			qNum = Convert.ToInt32(bigmodeQNum.ToString() + qNum);
 		}

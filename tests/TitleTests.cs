@@ -1,4 +1,5 @@
 // Title scene: continue question, clear status, gyro, level buttons (jobs 10-13).
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -33,6 +34,22 @@ public class TitleTests
 		Run("click btnStart");
 		Assert.NotNull(Find("CanvasDialogPurchaseStamina"));
 		Assert.Equal("Title", SceneManager.GetActiveScene().name);
+
+		// Panel 3 of big-mode picture 2, one paint (cell 0) short: cleared as its own number.
+		data.SetIsUnlockPanelInBigmodeQFunc(new[] { false, false, true, false }, "id99002");
+		data.SetLastSelectStageLevelFunc(5);
+		data.SetLastSelectBigmodeNumFunc(1);
+		data.SetLastSelectBigmodeQStrFunc(3);
+		data.SetLastSelectQuestionEveryLvFunc(3, 5);
+		ES2.Save(string.Join(",", Enumerable.Range(0, 100).Select(i => i > 0 && (i / 10 + i % 10) % 3 == 0 ? 1 : 0)),
+			"GameData/QuestionState/Q990023/SaveBlockStateArr_Q990023.es");
+		Run("load Title");
+		Assert.Equal(990023, StatusManager.SelectQuestion);
+		Run("click btnStart");
+		Until(() => GameObject.Find("BlockManager")?.GetComponent<BlockManager>().IsInited == true);
+		Run("click btnPaint");
+		Wait(7);
+		Assert.Equal("No.3", Text("GameClearRootGO/AnimeRootGO/textQName"));
 	}
 
 	[Fact]
