@@ -101,42 +101,23 @@ public class HostCommands
 	}
 
 	// The active object at a path of names from a root ("Canvas/btnUndo"), or whose path ends so; of
-	// several, the last drawn (topmost). "name[2]" picks the third active child of that name.
-	public static GameObject Find(string path)
-	{
-		string[] parts = path.Trim('/').Split('/');
-		foreach (var root in Engine.RootObjects.Reverse().ToList())
-		{
-			if (!root.activeSelf) continue;
-			var hit = Walk(root, parts, 0, true);
-			if (hit) return hit;
-		}
-		return null;
-	}
+	// several, the last drawn (topmost). "name[2]" picks the third active one of that name among its siblings.
+	public static GameObject Find(string path) => Walk(Engine.RootObjects.Where(r => r.activeSelf), path.Trim('/').Split('/'), 0, true);
 
 	static GameObject Need(string path) => Find(path) ?? throw new TargetEx("no active object " + path);
 
-	static GameObject Walk(GameObject go, string[] parts, int i, bool anywhere)
+	// parts[i..] from these siblings, topmost first; anywhere: the path may also start below them.
+	static GameObject Walk(IEnumerable<GameObject> kids, string[] parts, int i, bool anywhere)
 	{
-		if (Match(go, parts[i], out _))
+		var named = kids.Where(k => Match(k, parts[i], out _)).ToList();
+		Match(null, parts[i], out int want);
+		if (want >= 0) named = named.Skip(want).Take(1).ToList();
+		foreach (var go in kids.Reverse())
 		{
-			if (i == parts.Length - 1) return go;
-			string name = parts[i + 1];
-			int seen = 0;
-			Match(null, name, out int want);
-			foreach (Transform c in want < 0 ? Kids(go).Reverse() : Kids(go))
-				if (Match(c.gameObject, name, out _) && (want < 0 || seen++ == want))
-				{
-					var hit = Walk(c.gameObject, parts, i + 1, false);
-					if (hit) return hit;
-				}
+			var hit = !named.Contains(go) ? null : i == parts.Length - 1 ? go : Walk(Kids(go), parts, i + 1, false);
+			if (!hit && anywhere) hit = Walk(Kids(go), parts, 0, true);
+			if (hit) return hit;
 		}
-		if (anywhere)
-			foreach (Transform c in Kids(go).Reverse())
-			{
-				var hit = Walk(c.gameObject, parts, 0, true);
-				if (hit) return hit;
-			}
 		return null;
 	}
 
@@ -148,11 +129,11 @@ public class HostCommands
 		return go && go.name == part;
 	}
 
-	static IEnumerable<Transform> Kids(GameObject go)
+	static IEnumerable<GameObject> Kids(GameObject go)
 	{
 		var t = go.transform;
 		for (int i = 0; i < t.childCount; i++)
-			if (t.GetChild(i).gameObject.activeSelf) yield return t.GetChild(i);
+			if (t.GetChild(i).gameObject.activeSelf) yield return t.GetChild(i).gameObject;
 	}
 
 	// One line per active object: name, screen rect (centre and size, pixels, y up), then what it shows.
@@ -181,13 +162,14 @@ public class HostCommands
 		if (b) sb.Append(b.interactable ? " [button]" : " [button off]");
 		var img = go.GetComponent<Image>();
 		if (img && img.enabled && img.sprite) sb.Append(" img=").Append(img.sprite.name != "" ? img.sprite.name : img.sprite.rect.width + "x" + img.sprite.rect.height);
-		if (img && img.enabled && img.color != Color.white) sb.Append(" color=").Append(Hex(img.color));
+		var g = go.GetComponent<Graphic>();
+		if (g && g.enabled && g.color != Color.white) sb.Append(" color=").Append(Hex(g.color));
 		var txt = go.GetComponent<Text>();
 		if (txt && txt.enabled && !string.IsNullOrEmpty(txt.text)) sb.Append(" \"").Append(txt.text.Replace("\n", "\\n")).Append('"');
 		var f = go.GetComponent<InputField>();
 		if (f) sb.Append(" input=\"").Append(f.text).Append('"');
 		sb.Append('\n');
-		foreach (Transform c in Kids(go)) if (!f || c.gameObject != f.textComponent.gameObject) Show(c.gameObject, depth + 1, sb);
+		foreach (var c in Kids(go)) if (!f || c != f.textComponent.gameObject) Show(c, depth + 1, sb);
 	}
 
 	static string Hex(Color c) => "#" + ((int)(c.r * 255)).ToString("x2") + ((int)(c.g * 255)).ToString("x2") + ((int)(c.b * 255)).ToString("x2") + ((int)(c.a * 255)).ToString("x2");

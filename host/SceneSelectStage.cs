@@ -55,14 +55,14 @@ public static partial class Scenes
 		var content = Make.Go("content", view, 0, 0, 640, 780);
 		content.AddComponent<ListLayout>();
 
-		// Big mode: the 8x8 panels over the picture, page buttons, share buttons.
+		// Big mode: the 8x8 panels over the picture, page buttons, get-panel link; share buttons.
 		var bigRoot = Make.Go("bigmodeRootGO", c, 0, 0, 640, 640);
 		var bigPanels = Make.Go("btnRootBigmodeGO", bigRoot, 0, 0, 640, 640);
 		var bw = Make.Img("imageBigmodeBW", bigPanels, 4, 19, 528, 528);
 		var name = Make.Img("imageBigmodeName", bigPanels, 0, 330, 400, 60);
 		Button Page(string n, bool isNext, float x)
 		{
-			var b = Make.Btn(n, c, x, 19, 50, 100);
+			var b = Make.Btn(n, bigRoot, x, 19, 50, 100);
 			Make.Set(b.gameObject.AddComponent<BtnChangeBigmodePage>(), "_isNext", isNext);
 			return b;
 		}
@@ -70,7 +70,7 @@ public static partial class Scenes
 		var next = Page("btnNextBigmode", true, 295);
 		var twitter = Make.Btn("btnTwitter", c, -110, -330, 200, 80);
 		var insta = Make.Btn("btnInsta", c, 110, -330, 200, 80);
-		var explain = Make.Btn("btnGetPanelExplain", c, 0, -420, 400, 70);
+		var explain = Make.Btn("btnGetPanelExplain", bigRoot, 0, -420, 400, 70);
 		explain.gameObject.AddComponent<BtnGetPanelExplain>();
 		var noPanel = Make.Img("imageNohasPanel", c, 4, 19, 528, 528);
 

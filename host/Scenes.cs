@@ -77,9 +77,10 @@ public static partial class Scenes
 		Panel<DebugDailyBonusControl>("DebugDailyBonus");
 		Panel<DebugReviewControl>("DebugReview");
 		Panel<DebugDailyChallengeControl>("DebugDailyChallenge");
-		var edit = Make.Go("SaveDataEdit", c, 0, 540, 620, 45);
-		Make.Fill(edit.AddComponent<DebugQStateControl>(), edit);
-		Make.Btn("btnClose", edit, 200, -450, 190, 40, () => edit.SetActive(false));
+		// Placed at the screen's left edge, where its error message (local x 320) is centred.
+		var edit = Make.Go("SaveDataEdit", c, -320, 540, 620, 45);
+		Make.Fill(edit.AddComponent<DebugQStateControl>(), edit, 0, 120);
+		Make.Btn("btnClose", edit, 520, -450, 190, 40, () => edit.SetActive(false));
 		edit.SetActive(false);
 		int n = 0;
 		GameObject B(string name) => Make.Btn(name, c, -200 + n % 3 * 200, y - n++ / 3 * 45, 190, 40).gameObject;

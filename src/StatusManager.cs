@@ -9,7 +9,7 @@ public class StatusManager : MonoBehaviour
 	// 選択中のレベル（1~4、5はビッグモード）
 	public static int SelectLevel = 1;
 	// 選択中の問題ID（10001、ビッグモードは990013）
-	public static int SelectQuestion = 1;
+	public static int SelectQuestion = 10001;
 	public static string SelectQuestionName = string.Empty;
 	// 問題の難易度（1~200）
 	public static int SelectQuestionLvNum = 1;
