@@ -118,6 +118,9 @@ public static partial class Scenes
 		}
 		Make.Set(Manager<TitleClearStatusManager>(), "_textArr", texts, "_liquidVolumeArr", liquids);
 		Make.Set(Manager<TitleLiquidGyro>(), "_liquidGO", Make.Img("imageLiquid", c, 0, 440, 200, 100).gameObject);
+		// The daily challenge: its button starts today's question.
+		Make.Btn("btnDailyChallenge", Make.Canvas("CanvasDailyChallenge").gameObject, 0, -440, 280, 70,
+			() => GameObject.Find("DailyChallengeManager").GetComponent<DailyChallengeManager>().StartDailyChallengeFunc());
 		Header(c);
 		DebugCanvas();
 		Kept();

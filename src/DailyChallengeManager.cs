@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Random = UnityEngine.Random;
 
 public class DailyChallengeManager : MonoBehaviour
@@ -38,6 +39,36 @@ public class DailyChallengeManager : MonoBehaviour
 		string qID = GetDailyQuestionFunc().Split(',')[0];
 		ES2.Save(DateTime.Today.ToString() + "," + qID + "," + true, _dailyChallengeQIDEveryDayES2FileName);
 		callback();
+	}
+
+	/// <summary>
+	/// 今日の問題をデイリーチャレンジとして始める（今日クリア済みなら何もしない）
+	/// </summary>
+	public void StartDailyChallengeFunc()
+	{
+		string[] arr = GetDailyQuestionFunc().Split(',');
+		if (arr.Length > 1 && Convert.ToBoolean(arr[1]))
+		{
+			return;
+		}
+		// id30002 はレベル3の30002。問題名・難易度・目標タイムは BtnQuestion と同じ
+		StatusManager.SelectQuestion = Convert.ToInt32(arr[0].Replace("id", string.Empty));
+		StatusManager.SelectLevel = StatusManager.SelectQuestion / 10000;
+		StatusManager statusManager = GameObject.Find("StatusManager").GetComponent<StatusManager>();
+		foreach (var questionData in statusManager.QuestionDataListsArr[StatusManager.SelectLevel - 1])
+		{
+			if (questionData.QId == arr[0])
+			{
+				StatusManager.SelectQuestionName = questionData.QName;
+				StatusManager.SelectQuestionLvNum = Convert.ToInt32(questionData.QLv);
+			}
+		}
+		statusManager.GetTargetTimeFunc(StatusManager.SelectLevel, StatusManager.SelectQuestionLvNum, StatusManager.SelectQuestion);
+
+		GameStatusManager.IsDailyChallenge = true;
+		StatusManager.OldSceneName = StatusManager.NowSceneName;
+		StatusManager.NowSceneName = "Game";
+		SceneManager.LoadScene(StatusManager.NowSceneName);
 	}
 
 	public int GetRewardCoinNumFunc()

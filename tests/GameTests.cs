@@ -302,23 +302,31 @@ public class GameTests
 		Assert.NotNull(Find("GameClearRootGO/AnimeRootGO/btnOK"));
 	}
 
-	// Job 7, daily challenge (level 3: the review counter counts)
+	// Job 7, daily challenge from Title (level 3: the review counter counts); once a day
 	[Fact]
 	public void DailyChallengeClearPaysCoinsOnOk()
 	{
-		var stripes = string.Join(",", Enumerable.Range(0, 225).Select(i => i > 0 && i / 15 % 2 == 0 ? 1 : 0));
-		Open(level: 3, board: stripes);
-		GameStatusManager.IsDailyChallenge = true;
+		Start("Title");
+		string daily = "GameData/DailyChallenge/DailyChallengeQIDEveryDayData.es";
+		ES2.Save(System.DateTime.Today + ",id30001,False", daily);
+		ES2.Save(string.Join(",", Enumerable.Range(0, 225).Select(i => i > 0 && i / 15 % 2 == 0 ? 1 : 0)), "GameData/QuestionState/Q30001/SaveBlockStateArr_Q30001.es");
+		Run("click btnDailyChallenge");
+		Until(() => Board && Board.IsInited);
+		Assert.Equal(3, StatusManager.SelectLevel);
 		Run("click btnPaint");
 		Assert.True(GameStatusManager.IsGameClear);
 		Wait(7);
+		Assert.Equal("No.1 『stripes』", Text("GameClearRootGO/AnimeRootGO/textQName"));
 		Assert.Equal(1, Data.GetCntNumFunc("clearQcntForReview"));
 		int coins = Kept<CoinManager>().GetTotalCoinNumFunc();
 		Run("click GameClearRootGO/AnimeRootGO/btnOK");
 		HostCommands.Frames(2);
 		Assert.Equal(coins + 10, Kept<CoinManager>().GetTotalCoinNumFunc());
-		Assert.EndsWith(",True", ES2.Load<string>("GameData/DailyChallenge/DailyChallengeQIDEveryDayData.es"));
+		Assert.EndsWith(",True", ES2.Load<string>(daily));
 		Assert.Equal("SelectStage", SceneManager.GetActiveScene().name);
+		Run("load Title");
+		Run("click btnDailyChallenge");
+		Assert.Equal("Title", SceneManager.GetActiveScene().name);
 	}
 
 	// Job 8
