@@ -226,7 +226,10 @@ public class BlockHistoryManager : MonoBehaviour {
 
 		//連続Undoの際に、リザルトモニターテクスチャもブロック状態に合わせて変更出来るようにする
 		//リザルトモニターテクスチャをリセット
-		_resultMonitorManager.ResetTextureFunc();
+		if (_resultMonitorManager)
+		{
+			_resultMonitorManager.ResetTextureFunc();
+		}
 
 
 
@@ -249,10 +252,13 @@ public class BlockHistoryManager : MonoBehaviour {
 				_blockClassArr [i].SetBlockStatusFunc (list [i]);
 
 				//リザルトモニターテクスチャを更新
-				_resultMonitorManager.DrawResultMonitorTextureFunc (i, ConvertBlockTypeToStrFunc(list [i]));
+				if (_resultMonitorManager)
+				{
+					_resultMonitorManager.DrawResultMonitorTextureFunc (i, ConvertBlockTypeToStrFunc(list [i]));
+				}
 			}
 			//ブロックの状態が塗りロック(塗り)
-			else if (_blockClassArr [i].GetStatusNumFunc () == 91)
+			else if (_blockClassArr [i].GetStatusNumFunc () == 91 && _resultMonitorManager)
 			{
 				//リザルトモニターテクスチャを塗りにする
 				_resultMonitorManager.DrawResultMonitorTextureFunc (i, "paint");
@@ -316,10 +322,13 @@ public class BlockHistoryManager : MonoBehaviour {
 				_blockClassArr [i].SetBlockStatusFunc (list [i]);
 
 				//リザルトモニターテクスチャを更新
-				_resultMonitorManager.DrawResultMonitorTextureFunc (i, ConvertBlockTypeToStrFunc(list [i]));
+				if (_resultMonitorManager)
+				{
+					_resultMonitorManager.DrawResultMonitorTextureFunc (i, ConvertBlockTypeToStrFunc(list [i]));
+				}
 			}
 			//ブロックの状態が塗りロック(塗り)
-			else if (_blockClassArr [i].GetStatusNumFunc () == 91)
+			else if (_blockClassArr [i].GetStatusNumFunc () == 91 && _resultMonitorManager)
 			{
 				//リザルトモニターテクスチャを塗りにする
 				_resultMonitorManager.DrawResultMonitorTextureFunc (i, "paint");
@@ -373,6 +382,7 @@ public class BlockHistoryManager : MonoBehaviour {
 	{
 		_blockHistoryList = new List<BlockManager.BlockType[]>();
 		_blockPosNumHistoryList = new List<int>();
+		_undoCnt = 0;
 	}
 
 	public void DebugShowHistoryLogFunc()

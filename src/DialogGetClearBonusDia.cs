@@ -84,8 +84,7 @@ public class DialogGetClearBonusDia : MonoBehaviour {
         _textPlayTime.text = ConvertTimeToStrFunc(playTime);
 
         // Only when the first-clear bonus is newly earned does the first gem animate; otherwise it
-        // is shown at once and the time bonus runs directly after one second, whatever
-        // isClearTimeBonusDia3 says.
+        // is shown at once and an earned time bonus runs directly after one second.
         if (isClearBonusDia1) {
             yield return new WaitForSeconds(1.0f);
             StartCoroutine(ShowClearBonusFunc());
@@ -93,7 +92,9 @@ public class DialogGetClearBonusDia : MonoBehaviour {
         else {
             _imageFirstClearBonusDia1.SetActive(true);
             yield return new WaitForSeconds(1.0f);
-            ShowClearTimeBonusFunc();
+            if (isClearTimeBonusDia3) {
+                ShowClearTimeBonusFunc();
+            }
         }
     }
 

@@ -104,7 +104,8 @@ public class GameStatusManager : MonoBehaviour {
 		while( !_dataManager )
 		{
 			yield return null;
-			_dataManager = GameObject.Find( "DataManager" ).GetComponent<DataManager>();
+			GameObject dataManagerGO = GameObject.Find( "DataManager" );
+			if( dataManagerGO ) _dataManager = dataManagerGO.GetComponent<DataManager>();
 		}
 
 		// データの読み込み
@@ -161,12 +162,11 @@ public class GameStatusManager : MonoBehaviour {
 		{
 			texture = ES2.Load<Texture2D>( fileName );
 			// A cached file that fails to load is deleted and the load restarts, which then takes
-			// the server branch. The caller's yield ends at once, so initialisation continues
-			// before the restarted load finishes.
+			// the server branch. The caller waits for the restarted load.
 			if (texture == null)
 			{
 				ES2.Delete( fileName );
-				StartCoroutine( LoadClearImageFunc());
+				yield return StartCoroutine( LoadClearImageFunc());
 				yield break;
 			}
 		}
@@ -201,6 +201,8 @@ public class GameStatusManager : MonoBehaviour {
 				if(!_statueManager.IsNetworkConnectFunc(false)){
 					yield break;
 				}
+				// Online, QuestionManager's load of the same picture shows the error (qm001).
+				yield break;
 			}
 
 			texture = www.texture;

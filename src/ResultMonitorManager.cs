@@ -131,8 +131,8 @@ public void DrawResultMonitorTextureFunc(int posNum, string typeDraw){
 	int _locX = posNum % GameStatusManager.Col;
 
 	// Cells count from the top, but texture y counts from the bottom. For example, with 10x10,
-	// posNum 23 gives x 3 and y 7. Dividing by Row equals dividing by Col only on a square grid.
-	int _locY = GameStatusManager.Row - (int)Mathf.Floor(posNum/GameStatusManager.Row) - 1;
+	// posNum 23 gives x 3 and y 7.
+	int _locY = GameStatusManager.Row - (int)Mathf.Floor(posNum/GameStatusManager.Col) - 1;
 
 	// Any typeDraw other than "white" paints blue.
 	Color _tmpDefColor = Color.blue;

@@ -124,6 +124,7 @@ public class GameTests
 	public void MissingQuestionShowsErrorsAndGoesBackToSelectStage()
 	{
 		Open(index: 1, drop: "id10002");
+		Assert.Null(Game.ClearImageTexture2D);
 		var seen = "";
 		for (int i = 0; i < 5 && Find("CanvasErrorDialog"); i++)
 		{
