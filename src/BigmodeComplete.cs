@@ -62,9 +62,9 @@ public class BigmodeComplete : MonoBehaviour
             {
                 //320だと解像度が荒れるので
                 //640ｘ640ピクセルにする
-                Texture2D imgTxr = _imageComplete.sprite.texture;
-                // This resizes the texture of the sprite on screen in place to 640×640. Point
-                // filtering keeps the pixel edges sharp.
+                Texture2D imgTxr = Instantiate(_imageComplete.sprite.texture);
+                // A copy of the texture on screen is resized to 640×640. Point filtering keeps
+                // the pixel edges sharp.
                 imgTxr.filterMode = FilterMode.Point;
 
                 TextureScale.Point(imgTxr, 640, 640);
@@ -80,7 +80,7 @@ public class BigmodeComplete : MonoBehaviour
             {
                 //320だと解像度が荒れるので
                 //640ｘ640ピクセルにする
-                Texture2D imgTxr = _imageComplete.sprite.texture;
+                Texture2D imgTxr = Instantiate(_imageComplete.sprite.texture);
                 imgTxr.filterMode = FilterMode.Point;
 
                 TextureScale.Point(imgTxr, 640, 640);
@@ -117,6 +117,7 @@ public class BigmodeComplete : MonoBehaviour
 
         // Spins the background effect forever with a linear ease, so the turn speed stays even
         // across loops. OnDisable hides this root but does not kill the tween.
+        _effectBGRootGO.SetActive(true);
         _effectBGRootGO.transform.DORotate(new Vector3(0, 0, -179), 5.0f, RotateMode.Fast).SetLoops(-1).SetEase(Ease.Linear); //背景のエフェクト
 
         //BigmodeComplete用の画像を読み込み
@@ -305,13 +306,14 @@ public class BigmodeComplete : MonoBehaviour
 #region　インスタンスでないとERROR読み込みになるっぽい
             // The downloaded texture is copied before saving, and the copy is what gets cached and
             // shown.
-            mTxr2d = Instantiate(www.texture) as Texture2D;
+            Texture2D wwwTexture = www.texture;
+            mTxr2d = Instantiate(wwwTexture) as Texture2D;
 #endregion
 
             ES2.Save(mTxr2d,"GameData/LocalCacheQData/" + fileNamae); //ES2テキストデータスクリプトに保存
 
             //画像データの削除
-            Destroy(www.texture);
+            Destroy(wwwTexture);
         }
 
         //特定のイメージにバインド 

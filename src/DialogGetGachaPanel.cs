@@ -195,6 +195,7 @@ public class DialogGetGachaPanel : MonoBehaviour {
 
         imageGetStar.color = color2;
         Button btnClose = _lockRootGO.transform.Find("btnClose").GetComponent<Button>();
+        btnClose.onClick.RemoveAllListeners();
         btnClose.onClick.AddListener(() => {
             _soundManager.PlayClickSEFunc(gameObject);
             _targetCanvas.gameObject.SetActive(false);
@@ -449,6 +450,12 @@ public class DialogGetGachaPanel : MonoBehaviour {
             }
         }
 
+        // 全て解放済みなら解放なし
+        if (tempPanelArr.Count == 0)
+        {
+            return;
+        }
+
         // 未解放パネルから抽選
         _selectUnlockNum = tempPanelArr[Random.Range(0, tempPanelArr.Count)];
 
@@ -639,10 +646,11 @@ public class DialogGetGachaPanel : MonoBehaviour {
                 yield break;
             }
             // A copy is kept for caching because the request's texture is destroyed just after.
-            texture2d = Instantiate(www.texture);
+            Texture2D wwwTexture = www.texture;
+            texture2d = Instantiate(wwwTexture);
             ES2.Save(texture2d, "GameData/LocalCacheQData/" + fileNamae);
 
-            Destroy(www.texture);
+            Destroy(wwwTexture);
         }
         image.gameObject.SetActive(true);
 

@@ -70,9 +70,9 @@ public class GameClearManager : MonoBehaviour
         {
             this._soundManager.PlayClickSEFunc(this.gameObject);
 
-            var tex = this._gameClearImage.sprite.texture;
+            var tex = Instantiate(this._gameClearImage.sprite.texture);
             tex.filterMode = FilterMode.Point;
-            // This rescales the displayed sprite's texture itself to 640x640 before sharing.
+            // A copy is rescaled to 640x640 for sharing, so the displayed sprite keeps its size.
             TextureScale.Point(tex, 640, 640);
             tex.Apply();
 
@@ -91,7 +91,7 @@ public class GameClearManager : MonoBehaviour
         {
             this._soundManager.PlayClickSEFunc(this.gameObject);
 
-            var tex = this._gameClearImage.sprite.texture;
+            var tex = Instantiate(this._gameClearImage.sprite.texture);
             tex.filterMode = FilterMode.Point;
             TextureScale.Point(tex, 640, 640);
             tex.Apply();
@@ -322,8 +322,8 @@ public class GameClearManager : MonoBehaviour
 
         // 写真スクショ
         var tex = this._gameStatueManager.ClearImageTexture2D;
-        // The clear image is copied into a new RGBA32 texture, so the share buttons resize this
-        // copy in place rather than the game's texture.
+        // The clear image is copied into a new RGBA32 texture for display, so the game's texture
+        // is left as it is.
         Texture2D newTexture =
             new Texture2D(tex.width, tex.height, TextureFormat.RGBA32, false)
             {

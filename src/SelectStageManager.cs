@@ -214,9 +214,8 @@ public class SelectStageManager : MonoBehaviour
 	/// </summary>
 	private void ShareBigmodeImageFunc( string shareTypeStr ){
 
-		// The texture is resized in place to 640x640, so the shown picture's own texture changes
-		// as well.
-		Texture2D shareImageTexture2d = _imageBigmodeBW.sprite.texture;
+		// A copy is resized to 640x640, so the shown picture keeps its own texture.
+		Texture2D shareImageTexture2d = Instantiate(_imageBigmodeBW.sprite.texture);
 		shareImageTexture2d.filterMode = FilterMode.Point;
 		TextureScale.Point(shareImageTexture2d, 640, 640);
 		shareImageTexture2d.Apply();
@@ -1029,10 +1028,11 @@ public class SelectStageManager : MonoBehaviour
 
 			// A copy of the downloaded texture is cached locally, so later visits load the picture
 			// from ES2 instead of the server.
-			texture = Instantiate( www.texture );
+			Texture2D wwwTexture = www.texture;
+			texture = Instantiate( wwwTexture );
 			// WEBでエラー解消するまではローカルに保存してロードする
 			ES2.Save(texture, "GameData/LocalCacheQData/"+fileNamae );
-			Destroy( www.texture );
+			Destroy( wwwTexture );
 		}
 
 		image.gameObject.SetActive( true );

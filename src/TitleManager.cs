@@ -189,8 +189,8 @@ public class TitleManager : MonoBehaviour
 						string nextBasePath = "GameData/QuestionState/Q" + bigID + "/SaveBlockStateImage_Q" + bigID + ".png";
 
 						// If there is no saved board image, the question number is still passed,
-						// but with an empty path, so no preview is shown. For big mode only the
-						// part after '_' is passed.
+						// but with an empty path, so no preview is shown. For big mode the id is
+						// passed without its '_'.
 						if (ES2.Exists(nextBasePath))
 						{//ファイルが存在するか確認
 							SetContinueQuestionImageFunc(nextBasePath, lastsavedLv, Convert.ToInt32(bigID));
@@ -199,7 +199,7 @@ public class TitleManager : MonoBehaviour
 						{
 							if (bigID.Contains("_"))
 							{
-								bigID = bigID.Split('_')[1];
+								bigID = bigID.Replace("_", string.Empty);
 							}
 							SetContinueQuestionImageFunc(string.Empty, lastsavedLv, Convert.ToInt32(bigID));
 						}
@@ -253,16 +253,21 @@ public class TitleManager : MonoBehaviour
 	private void SetContinueQuestionImageFunc(string imagePath, int lvNum, int qNum)
 	{
 		// Turns a question number within a level into the full ID: level 3, question 7 gives
-		// 30007. For level 5, the big-mode prefix is joined in front as text.
+		// 30007. For a level-5 panel number, the last selected big-mode prefix is joined in front
+		// as text; a full level-5 ID keeps its own.
 		if (qNum < 10000 && lvNum != 5)
 		{
 			qNum = lvNum * 10000 + qNum;
 		}
-		else if (lvNum == 5)
+		else if (lvNum == 5 && qNum < 99000)
 		{
 			StatusManager.SelectBigmodeNum = _dataManager.GetLastSelectBigmodeNumFunc();
 			int bigmodeQNum = 99000 + _dataManager.GetLastSelectBigmodeNumFunc() + 1;
 			qNum = Convert.ToInt32(bigmodeQNum.ToString() + qNum);
+		}
+		else if (lvNum == 5)
+		{
+			StatusManager.SelectBigmodeNum = Convert.ToInt32(qNum.ToString().Substring(0, 5)) - 99001;
 		}
 
 		//画像をロードする場所

@@ -341,7 +341,7 @@ public class GameTests
 		Assert.Contains("Twitter share: " + text + "\n#ロジック2018 https://app.example/download / picture 640x640", Log);
 		Run("click GameClearRootGO/AnimeRootGO/btnInsta");
 		Assert.Contains("Instagram share: " + text + " / picture 640x640", Log);
-		Assert.Equal(640, Get<Image>("GameClearRootGO/AnimeRootGO/imageGameClear").sprite.texture.width);
+		Assert.Equal(5, Get<Image>("GameClearRootGO/AnimeRootGO/imageGameClear").sprite.texture.width);
 		Assert.Equal(5, Game.ClearImageTexture2D.width);
 		// Stage select's big-mode picture and the big-mode completion, once all 64 panels are cleared.
 		Run("click GameClearRootGO/AnimeRootGO/btnOK");
@@ -353,6 +353,8 @@ public class GameTests
 		foreach (var path in new[] { "Canvas/btnTwitter", "Canvas/btnInsta", "BigmodeComplete/btnTwitter", "BigmodeComplete/btnInsta" })
 			Run("click " + path);
 		HostCommands.Frames(2);
+		Assert.Equal(80, Get<Image>("BigmodeComplete/imageComplete").sprite.texture.width);
+		Assert.Equal(80, Get<Image>("btnRootBigmodeGO/imageBigmodeBW").sprite.texture.width);
 		Assert.Equal(new[] { "Instagram share:  『1 heart』 / picture 640x640", "Instagram share: 160ｘ160 『bigring』 / picture 640x640",
 			"Twitter share: 160ｘ160 『bigring』\n#ロジック2018 https://share.example/logic / picture 640x640",
 			"Twitter share: 160ｘ160 『heart』\n#ロジック2018 https://app.example/download / picture 640x640" }, Log.OrderBy(l => l, System.StringComparer.Ordinal));

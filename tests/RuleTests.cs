@@ -129,6 +129,17 @@ public class RuleTests
 				Assert.Equal((repeat + 1).ToString(), Text("resultLockPanelGO/textResultLockPanelNum"));
 			}
 		}
+		// A double tap: the second draw, with every panel open by the first, lights the third star.
+		Kept<DiaManager>().AddDiaFunc(20);
+		for (int i = 0; i < 64; i++) Data.SetGachaDuplicatePanelNumFunc(2, "id99001_" + i);
+		Data.SetIsUnlockPanelInBigmodeQFunc(unlock, "id99001");
+		Run("load SelectStage");
+		Wait(2);
+		Run("click btnGOid99001_6");
+		Run("click DialogGacha/btnGacha");
+		Run("click DialogGacha/btnGacha");
+		Wait(4);
+		Assert.NotNull(Find("lockRootGO/btnClose"));
 	}
 
 	[Fact]

@@ -38,6 +38,10 @@ public class TitleTests
 		// Panel 3 of big-mode picture 2, one paint (cell 0) short: cleared as its own number.
 		data.SetIsUnlockPanelInBigmodeQFunc(new[] { false, false, true, false }, "id99002");
 		data.SetLastSelectStageLevelFunc(5);
+		// With levels 1-4 cleared and picture 1 locked, the scan finds it on picture 2.
+		foreach (var id in new[] { "10002", "20001", "30001", "40001" }) data.SetSaveClearQuestionIsClearFunc(true, id);
+		Run("load Title");
+		Assert.Equal(990023, StatusManager.SelectQuestion);
 		data.SetLastSelectBigmodeNumFunc(1);
 		data.SetLastSelectBigmodeQStrFunc(3);
 		data.SetLastSelectQuestionEveryLvFunc(3, 5);
