@@ -1,4 +1,4 @@
-// Common screens: settings, rewarded ad, stamina dialog, treasure box, item store (jobs 19-23).
+// Common screens: settings, rewarded ad, stamina dialog, treasure box, item store.
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Debug screens and Console Pro (jobs 24-28).
+// Debug screens and Console Pro.
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;

@@ -1,4 +1,4 @@
-// The Game scene (jobs 1-9) and the rules it rests on, played through the scene's controls.
+// The Game scene and the rules it rests on, played through the scene's controls.
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -95,7 +95,6 @@ public class GameTests
 		Wait(7);
 	}
 
-	// Job 1
 	[Fact]
 	public void OpenPuzzleLaysOutCluesAndBoardAndRestoresProgress()
 	{
@@ -119,7 +118,6 @@ public class GameTests
 		Assert.Equal("01:" + ((int)Game.PlayTime % 60).ToString("00"), Text("textPlayTime"));
 	}
 
-	// Job 2
 	[Fact]
 	public void MissingQuestionShowsErrorsAndGoesBackToSelectStage()
 	{
@@ -139,7 +137,6 @@ public class GameTests
 		Assert.NotNull(Find("content/btnQuestion(Clone)"));
 	}
 
-	// Job 3
 	[Fact]
 	public void ArrowKeysAndDragMoveTheCursor()
 	{
@@ -160,7 +157,6 @@ public class GameTests
 		Assert.Equal(12, board.SelectBlockNum);
 	}
 
-	// Job 4
 	[Fact]
 	public void DrawButtonsPaintCrossEraseAndMirrorOnTheMonitor()
 	{
@@ -204,7 +200,6 @@ public class GameTests
 		Assert.Equal(7, board.SelectBlockNum);
 	}
 
-	// Job 5
 	[Fact]
 	public void UndoRedoAndAutosaveAfterFiveSeconds()
 	{
@@ -230,7 +225,6 @@ public class GameTests
 		Assert.Equal(Color.blue, image.GetPixel(1, 4));
 	}
 
-	// Job 6
 	[Fact]
 	public void HintsRevealLockedCorrectCellsForCoins()
 	{
@@ -269,7 +263,6 @@ public class GameTests
 		Assert.Equal(before, CellStr());
 	}
 
-	// Job 7
 	[Fact]
 	public void ClearSavesRewardsOnceAndOkReturnsToSelectStage()
 	{
@@ -303,7 +296,7 @@ public class GameTests
 		Assert.NotNull(Find("GameClearRootGO/AnimeRootGO/btnOK"));
 	}
 
-	// Job 7, daily challenge from Title (level 3: the review counter counts); once a day
+	// Daily challenge from Title (level 3: the review counter counts); once a day
 	[Fact]
 	public void DailyChallengeClearPaysCoinsOnOk()
 	{
@@ -330,7 +323,6 @@ public class GameTests
 		Assert.Equal("Title", SceneManager.GetActiveScene().name);
 	}
 
-	// Job 8
 	[Fact]
 	public void ShareButtonsHandTextAndA640PictureToTheShareStandIns()
 	{
@@ -360,7 +352,6 @@ public class GameTests
 			"Twitter share: 160ｘ160 『heart』\n#ロジック2018 https://app.example/download / picture 640x640" }, Log.OrderBy(l => l, System.StringComparer.Ordinal));
 	}
 
-	// Job 9
 	[Fact]
 	public void ResetClearsBoardTimeMonitorAndHistory()
 	{

@@ -1,4 +1,4 @@
-// The rules the Title, SelectStage, common and debug jobs rest on.
+// The rules the Title, SelectStage, common and debug screens rest on.
 using System;
 using UnityEngine;
 using UnityEngine.UI;

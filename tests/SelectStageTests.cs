@@ -1,4 +1,4 @@
-// SelectStage scene: question list, choosing, big mode, gacha, after clears (jobs 14-18).
+// SelectStage scene: question list, choosing, big mode, gacha, after clears.
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

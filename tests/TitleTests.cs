@@ -1,4 +1,4 @@
-// Title scene: continue question, clear status, gyro, level buttons (jobs 10-13).
+// Title scene: continue question, clear status, gyro, level buttons.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
