@@ -246,20 +246,20 @@ public class BigmodeComplete : MonoBehaviour
 
         // For qID "abc" and "_color", this gives "abc/abc_color.png", used both as the cache key
         // and as the server path.
-        string fileNamae = qID + "/" + qID + fileTypeName + ".png";
+        string fileName = qID + "/" + qID + fileTypeName + ".png";
 
         Texture2D mTxr2d;
 
         // A cache entry that loads as null is deleted so the next attempt downloads it again. This
         // call then leaves the image without a new sprite.
-        if (ES2.Exists("GameData/LocalCacheQData/" + fileNamae))
+        if (ES2.Exists("GameData/LocalCacheQData/" + fileName))
         {         
-            mTxr2d = ES2.Load<Texture2D>("GameData/LocalCacheQData/" + fileNamae);
+            mTxr2d = ES2.Load<Texture2D>("GameData/LocalCacheQData/" + fileName);
 
             //エラーの場合はファイルを削除して再ダウンロードするようにする
             if (mTxr2d == null)
             {
-                ES2.Delete("GameData/LocalCacheQData/" + fileNamae);
+                ES2.Delete("GameData/LocalCacheQData/" + fileName);
                 yield break;
             }
         }
@@ -272,7 +272,7 @@ public class BigmodeComplete : MonoBehaviour
                 serverURL = serverURL.Replace("release","dev");
             }
 
-            WWW www = new WWW(serverURL + fileNamae);
+            WWW www = new WWW(serverURL + fileName);
             Debug.Log("www.url : " + www.url);
             // Polls once per frame until the download finishes.
             while (!www.isDone)
@@ -299,7 +299,7 @@ public class BigmodeComplete : MonoBehaviour
                 // up.
                 _statusManager.ShowDialogErrorFunc("ゲームデータを読み込めませんでした。\ncode:bmc001", null);
 
-                ES2.Delete("GameData/LocalCacheQData/" + fileNamae);
+                ES2.Delete("GameData/LocalCacheQData/" + fileName);
                 yield break;
             }
 
@@ -310,7 +310,7 @@ public class BigmodeComplete : MonoBehaviour
             mTxr2d = Instantiate(wwwTexture) as Texture2D;
 #endregion
 
-            ES2.Save(mTxr2d,"GameData/LocalCacheQData/" + fileNamae); //ES2テキストデータスクリプトに保存
+            ES2.Save(mTxr2d,"GameData/LocalCacheQData/" + fileName); //ES2テキストデータスクリプトに保存
 
             //画像データの削除
             Destroy(wwwTexture);

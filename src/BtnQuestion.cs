@@ -94,7 +94,7 @@ public class BtnQuestion : MonoBehaviour
 		if( lvNum == 5 ){
 			int panelNum = Convert.ToInt32( QNum.ToString().Substring( 5 ) );
 			dataManager.SetLastSelectQuestionEveryLvFunc( panelNum, lvNum );
-			dataManager.SetLastSelectBigmodeQStrFunc( panelNum );
+			dataManager.SetLastSelectBigmodeQNumFunc( panelNum );
 		}else{
 			dataManager.SetLastSelectQuestionEveryLvFunc( QNum - lvNum * 10000, lvNum );
 		}

@@ -90,8 +90,8 @@ public class DataManager : MonoBehaviour
 	public void SetLastSelectBigmodeNumFunc(int num) { SaveFunc(num, "LastSelect/BigmodeNum.es"); }
 
 	// 最後に選んだビッグモードのパネル番号（1始まり）
-	public int GetLastSelectBigmodeQStrFunc() { return LoadFunc("LastSelect/BigmodeQ.es", 1); }
-	public void SetLastSelectBigmodeQStrFunc(int qNum) { SaveFunc(qNum, "LastSelect/BigmodeQ.es"); }
+	public int GetLastSelectBigmodeQNumFunc() { return LoadFunc("LastSelect/BigmodeQ.es", 1); }
+	public void SetLastSelectBigmodeQNumFunc(int qNum) { SaveFunc(qNum, "LastSelect/BigmodeQ.es"); }
 
 	// デイリーボーナスのスタンプ数
 	public int GetDailyBonusStampNumFunc() { return LoadFunc("DailyBonusStampNum.es", 0); }
@@ -134,7 +134,7 @@ public class DataManager : MonoBehaviour
 	/// <summary>
 	/// プレイ途中の盤面画像をPNGで保存（パスは GameData/ から）
 	/// </summary>
-	public void SetSaveBlcokStateImageQFunc(Texture2D texture, string path)
+	public void SetSaveBlockStateImageQFunc(Texture2D texture, string path)
 	{
 		ES2.Save(texture, path);
 	}

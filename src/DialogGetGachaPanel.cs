@@ -334,7 +334,7 @@ public class DialogGetGachaPanel : MonoBehaviour {
     }
     IEnumerator CanPlayStateFunc()
     {
-        _gachaManager.ShowPartcileFunc(_btnDummyPanel.transform.position);
+        _gachaManager.ShowParticleFunc(_btnDummyPanel.transform.position);
 
         yield return new WaitForSeconds(1f);
 
@@ -614,15 +614,15 @@ public class DialogGetGachaPanel : MonoBehaviour {
     /// </summary>
     IEnumerator SetBigmodeImageFunc(string qID, Image image, string fileTypeName)
     {
-        string fileNamae = qID + "/" + qID + fileTypeName + ".png";
+        string fileName = qID + "/" + qID + fileTypeName + ".png";
 
         Texture2D texture2d;
-        if (ES2.Exists("GameData/LocalCacheQData/" + fileNamae))
+        if (ES2.Exists("GameData/LocalCacheQData/" + fileName))
         {
-            texture2d = ES2.Load<Texture2D>("GameData/LocalCacheQData/" + fileNamae);
+            texture2d = ES2.Load<Texture2D>("GameData/LocalCacheQData/" + fileName);
             if (texture2d == null)
             {
-                ES2.Delete("GameData/LocalCacheQData/" + fileNamae);
+                ES2.Delete("GameData/LocalCacheQData/" + fileName);
                 yield break;
             }
         }
@@ -634,7 +634,7 @@ public class DialogGetGachaPanel : MonoBehaviour {
             {
                 serverURL = serverURL.Replace("release", "dev");
             }
-            WWW www = new WWW(serverURL + fileNamae);
+            WWW www = new WWW(serverURL + fileName);
             while (!www.isDone)
             {
                 yield return null;
@@ -648,7 +648,7 @@ public class DialogGetGachaPanel : MonoBehaviour {
             // A copy is kept for caching because the request's texture is destroyed just after.
             Texture2D wwwTexture = www.texture;
             texture2d = Instantiate(wwwTexture);
-            ES2.Save(texture2d, "GameData/LocalCacheQData/" + fileNamae);
+            ES2.Save(texture2d, "GameData/LocalCacheQData/" + fileName);
 
             Destroy(wwwTexture);
         }

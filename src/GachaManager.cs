@@ -62,7 +62,7 @@ public class GachaManager : MonoBehaviour
 	/// <summary>
 	/// 指定位置で獲得パーティクルを再生
 	/// </summary>
-	public void ShowPartcileFunc( Vector3 pos ){
+	public void ShowParticleFunc( Vector3 pos ){
 		GameObject particleGO = Instantiate( GetPrticleGO, GetPrticleGO.transform.parent );
 		particleGO.transform.position = pos;
 		particleGO.SetActive( true );
@@ -110,6 +110,6 @@ public class GachaManager : MonoBehaviour
 		StartCoroutine( _dialogGetGachaPanel.InitFunc( qIDList.ToArray() ) );
 
 		// 抽選結果は保存済みなので後ろのページを更新
-		GameObject.Find("SelectStageManager").GetComponent<SelectStageManager>().UpdateBogmodeFromGachaManagerFunc( pageNum );
+		GameObject.Find("SelectStageManager").GetComponent<SelectStageManager>().UpdateBigmodeFromGachaManagerFunc( pageNum );
 	}
 }

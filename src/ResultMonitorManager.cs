@@ -164,7 +164,7 @@ public Texture2D GetResultMonitorTexture2DFunc(){
 			
 			// If InitFunc has not run, _dataManager is null and nothing is saved.
 			if(_dataManager){
-			_dataManager.SetSaveBlcokStateImageQFunc( _resultTexture2D, _savePath);
+			_dataManager.SetSaveBlockStateImageQFunc( _resultTexture2D, _savePath);
 			}
 
 		}

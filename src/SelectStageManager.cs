@@ -318,7 +318,7 @@ public class SelectStageManager : MonoBehaviour
 	/// <summary>
 	/// ガチャ時にビッグモードボタン生成
 	/// </summary>
-	public void UpdateBogmodeFromGachaManagerFunc( int bigmodePageNum ){
+	public void UpdateBigmodeFromGachaManagerFunc( int bigmodePageNum ){
 		_bigmodePageNum = bigmodePageNum;
 		StatusManager.SelectBigmodeNum = _bigmodePageNum;
 		_dataManager.SetLastSelectBigmodeNumFunc( _bigmodePageNum );
@@ -941,16 +941,16 @@ public class SelectStageManager : MonoBehaviour
 	/// クリアした問題の画像を設定する
 	/// </summary>
 	private IEnumerator SetClearImageFunc( int qNum, Image image ){
-		string fileNamae = "GameData/LocalCacheQData/id" + qNum + "/id" + qNum + ".png";
+		string fileName = "GameData/LocalCacheQData/id" + qNum + "/id" + qNum + ".png";
 		Texture2D texture;
 
-		if( ES2.Exists( fileNamae ) ){
-			texture = ES2.Load<Texture2D>( fileNamae );
+		if( ES2.Exists( fileName ) ){
+			texture = ES2.Load<Texture2D>( fileName );
 
 			// A cache entry that loads as null is deleted, so the next visit downloads it again.
 			// This visit shows no image.
 			if( texture == null ){
-				ES2.Delete( fileNamae );
+				ES2.Delete( fileName );
 				yield break;
 			}
 		}else{
@@ -1001,13 +1001,13 @@ public class SelectStageManager : MonoBehaviour
 	/// <param name="fileTypeName">画像の種類（_bw, _color, _name）</param>
 	private IEnumerator SetBigmodeImageFunc( string qID, Image image, string fileTypeName ){
 
-		string fileNamae = qID + "/" + qID + fileTypeName + ".png";
+		string fileName = qID + "/" + qID + fileTypeName + ".png";
 		Texture2D texture;
 
-		if( ES2.Exists( "GameData/LocalCacheQData/"+fileNamae ) ){
-			texture = ES2.Load<Texture2D>( "GameData/LocalCacheQData/"+fileNamae );
+		if( ES2.Exists( "GameData/LocalCacheQData/"+fileName ) ){
+			texture = ES2.Load<Texture2D>( "GameData/LocalCacheQData/"+fileName );
 			if( texture == null ){
-				ES2.Delete( "GameData/LocalCacheQData/"+fileNamae );
+				ES2.Delete( "GameData/LocalCacheQData/"+fileName );
 				yield break;
 			}
 		}else{
@@ -1015,7 +1015,7 @@ public class SelectStageManager : MonoBehaviour
 			if(StatusManager.IsDebugMode){
 			     serverURL = serverURL.Replace("release", "dev");
 			}
-			WWW www = new WWW(serverURL + fileNamae );
+			WWW www = new WWW(serverURL + fileName );
 			while( !www.isDone ){
 				yield return null;
 			}
@@ -1031,7 +1031,7 @@ public class SelectStageManager : MonoBehaviour
 			Texture2D wwwTexture = www.texture;
 			texture = Instantiate( wwwTexture );
 			// WEBでエラー解消するまではローカルに保存してロードする
-			ES2.Save(texture, "GameData/LocalCacheQData/"+fileNamae );
+			ES2.Save(texture, "GameData/LocalCacheQData/"+fileName );
 			Destroy( wwwTexture );
 		}
 

@@ -106,7 +106,7 @@ public class TitleManager : MonoBehaviour
 		//ビッグモードの場合のみ
 		if (lastSelectStageLv >= 5)
 		{
-			int lastSelectBigQuestionNum = _dataManager.GetLastSelectBigmodeQStrFunc();
+			int lastSelectBigQuestionNum = _dataManager.GetLastSelectBigmodeQNumFunc();
 			//lastSelectBigmodeNumは選択されているIDを参照し0始まりになっているため +1 を行っている
 			nextqId = (99000 + _dataManager.GetLastSelectBigmodeNumFunc() + 1).ToString();
 			scriptName = "Q" + nextqId + "_" + lastSelectBigQuestionNum + "/QuestionState_Q" + nextqId + "_" + lastSelectBigQuestionNum;
@@ -126,7 +126,7 @@ public class TitleManager : MonoBehaviour
 			//ビッグモードの場合のみ
 			if (lastSelectStageLv >= 5)
 			{
-				int lastSelectBigQuestionNum = _dataManager.GetLastSelectBigmodeQStrFunc();
+				int lastSelectBigQuestionNum = _dataManager.GetLastSelectBigmodeQNumFunc();
 				//lastSelectBigmodeNumは選択されているIDを参照し0始まりになっているため +1 を行っている
 				nextqId = (99000 + _dataManager.GetLastSelectBigmodeNumFunc() + 1).ToString();
 				scriptName = "Q" + nextqId + "_" + lastSelectBigQuestionNum + "/SaveBlockStateImage_Q" + nextqId + "_" + lastSelectBigQuestionNum;

@@ -51,7 +51,7 @@ public class RuleTests
 		Run("click btnGOid99001_12");
 		Assert.Equal(9900112, StatusManager.SelectQuestion);
 		Assert.Equal(452, StatusManager.QuestionTargetClearTime);
-		Assert.Equal(12, Data.GetLastSelectBigmodeQStrFunc());
+		Assert.Equal(12, Data.GetLastSelectBigmodeQNumFunc());
 		Assert.Equal(12, Data.GetLastSelectQuestionEveryLvFunc(5));
 	}
 

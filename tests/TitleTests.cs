@@ -43,7 +43,7 @@ public class TitleTests
 		Run("load Title");
 		Assert.Equal(990023, StatusManager.SelectQuestion);
 		data.SetLastSelectBigmodeNumFunc(1);
-		data.SetLastSelectBigmodeQStrFunc(3);
+		data.SetLastSelectBigmodeQNumFunc(3);
 		data.SetLastSelectQuestionEveryLvFunc(3, 5);
 		ES2.Save(string.Join(",", Enumerable.Range(0, 100).Select(i => i > 0 && (i / 10 + i % 10) % 3 == 0 ? 1 : 0)),
 			"GameData/QuestionState/Q990023/SaveBlockStateArr_Q990023.es");
