@@ -28,7 +28,7 @@ public class BlockHistoryManager : MonoBehaviour {
 
 	//オートセーブの時間管理をするためのDeltaTime管理
 	//5秒に1回、自動セーブが起動する。
-	private float _autoSaveIntarvalDeltaTime;
+	private float _autoSaveIntervalDeltaTime;
 
 	//オートセーブのインターバル時間(秒)
 	private float _autoSaveIntervalTime = 5;	//5秒
@@ -76,7 +76,7 @@ public class BlockHistoryManager : MonoBehaviour {
 		//ブロック番号履歴リスト
 		_blockPosNumHistoryList = new List<int>();
 
-		_autoSaveIntarvalDeltaTime = 0;
+		_autoSaveIntervalDeltaTime = 0;
 
 		_undoCnt = 0;
 	}
@@ -88,14 +88,14 @@ public class BlockHistoryManager : MonoBehaviour {
 	{
 		// The timer keeps running between releases, so a save happens on the first release after
 		// more than 5 seconds, never mid-drag.
-		_autoSaveIntarvalDeltaTime += Time.deltaTime;
+		_autoSaveIntervalDeltaTime += Time.deltaTime;
 
 		//ドラッグしてくる場合は、SetAutoSaveBlockStatusFunc関数を呼ばれづらくするために、5秒に1回しか保存しない
 		if (UnityEngine.Input.GetMouseButtonUp (0)) 
 		{
-			if (_autoSaveIntarvalDeltaTime > _autoSaveIntervalTime) 
+			if (_autoSaveIntervalDeltaTime > _autoSaveIntervalTime) 
 			{
-				_autoSaveIntarvalDeltaTime = 0;
+				_autoSaveIntervalDeltaTime = 0;
 				SetAutoSaveBlockStatusFunc ();
 			}
 		}
@@ -114,11 +114,11 @@ public class BlockHistoryManager : MonoBehaviour {
 		{
 			// Snapshots past the undo point are dropped before the new one is added; for example
 			// with 6 entries and _undoCnt 2, indexes 4 and 5 are removed.
-			int removeCnt = _blockHistoryList.Count - _undoCnt;
+			int keepCnt = _blockHistoryList.Count - _undoCnt;
 
-			if (removeCnt > 0) 
+			if (keepCnt > 0) 
 			{
-				for (int i = _blockHistoryList.Count - 1; i >= removeCnt; i--) 
+				for (int i = _blockHistoryList.Count - 1; i >= keepCnt; i--) 
 				{
 					_blockHistoryList.RemoveAt (i);
 					_blockPosNumHistoryList.RemoveAt (i);
@@ -234,7 +234,7 @@ public class BlockHistoryManager : MonoBehaviour {
 
 
 		//ブロック状態リスト
-		BlockManager.BlockType[] list  = _blockHistoryList [index];
+		BlockManager.BlockType[] blockTypes  = _blockHistoryList [index];
 
 
 		//ブロック状態クラス配列
@@ -243,18 +243,18 @@ public class BlockHistoryManager : MonoBehaviour {
 
 		//一つのブロックが色塗り/×/ロック色/ロック×と とる状態を
 		//ブロック状態を配列下のindex順で再現
-		for (int i = 0; i < list.Length; i++) 
+		for (int i = 0; i < blockTypes.Length; i++) 
 		{
 			//ブロックの状態が塗り可能
 			if (_blockClassArr [i].GetStatusNumFunc () < 90)
 			{
 				//ブロックの状態をBlockManager.BlockTypeで更新(塗り/×/白色)
-				_blockClassArr [i].SetBlockStatusFunc (list [i]);
+				_blockClassArr [i].SetBlockStatusFunc (blockTypes [i]);
 
 				//リザルトモニターテクスチャを更新
 				if (_resultMonitorManager)
 				{
-					_resultMonitorManager.DrawResultMonitorTextureFunc (i, ConvertBlockTypeToStrFunc(list [i]));
+					_resultMonitorManager.DrawResultMonitorTextureFunc (i, ConvertBlockTypeToStrFunc(blockTypes [i]));
 				}
 			}
 			//ブロックの状態が塗りロック(塗り)
@@ -304,7 +304,7 @@ public class BlockHistoryManager : MonoBehaviour {
 
 
 		//ブロック状態リスト
-		BlockManager.BlockType[] list  = _blockHistoryList [index];
+		BlockManager.BlockType[] blockTypes  = _blockHistoryList [index];
 
 
 		//ブロック状態クラス配列
@@ -313,18 +313,18 @@ public class BlockHistoryManager : MonoBehaviour {
 
 		//一つのブロックが色塗り/×/ロック色/ロック×と とる状態を
 		//ブロック状態を配列下のindex順で再現
-		for (int i = 0; i < list.Length; i++) 
+		for (int i = 0; i < blockTypes.Length; i++) 
 		{
 			//ブロックの状態が塗り可能
 			if (_blockClassArr [i].GetStatusNumFunc () < 90)
 			{
 				//ブロックの状態をBlockManager.BlockTypeで更新(塗り/×/白色)
-				_blockClassArr [i].SetBlockStatusFunc (list [i]);
+				_blockClassArr [i].SetBlockStatusFunc (blockTypes [i]);
 
 				//リザルトモニターテクスチャを更新
 				if (_resultMonitorManager)
 				{
-					_resultMonitorManager.DrawResultMonitorTextureFunc (i, ConvertBlockTypeToStrFunc(list [i]));
+					_resultMonitorManager.DrawResultMonitorTextureFunc (i, ConvertBlockTypeToStrFunc(blockTypes [i]));
 				}
 			}
 			//ブロックの状態が塗りロック(塗り)

@@ -177,11 +177,11 @@ public class DialogGetClearBonusDia : MonoBehaviour {
         // becomes 125, shown as "02:05".
         clearTime = (int)Mathf.Floor(clearTime);
 
-        float clearTimeMinSec = Mathf.Floor(clearTime / 60);
+        float clearTimeMin = Mathf.Floor(clearTime / 60);
         float clearTimeSec = Mathf.Floor(clearTime % 60);
 
         // Minutes are padded to two digits but not capped, so 6000 seconds shows as "100:00".
-        string clearTimeStr = clearTimeMinSec.ToString().PadLeft(2, '0') + ":" + clearTimeSec.ToString().PadLeft(2, '0');
+        string clearTimeStr = clearTimeMin.ToString().PadLeft(2, '0') + ":" + clearTimeSec.ToString().PadLeft(2, '0');
 
 
         return clearTimeStr;

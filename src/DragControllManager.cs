@@ -42,7 +42,7 @@ public class DragControllManager : MonoBehaviour
         if (Input.GetMouseButtonDown(0)) //?입력 처리
         {
             _isDragArea = false;
-            if (RectTransformUtility.RectangleContainsScreenPoint(_dragControllArea.GetComponent<RectTransform>(), (Vector2)Input.mousePosition, _camera))
+            if (RectTransformUtility.RectangleContainsScreenPoint(_dragControllArea.GetComponent<RectTransform>(), Input.mousePosition, _camera))
             {
                 _tapStartV2 = Input.mousePosition;
                 _isTapContinuousProcess = true;

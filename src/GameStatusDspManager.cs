@@ -51,8 +51,8 @@ public class GameStatusDspManager : MonoBehaviour
 
         // QID表示
         string _strQID = string.Empty;
-        int _tempNum = StatusManager.SelectQuestion;
-        _strQID = _tempNum.ToString();
+        int _qNum = StatusManager.SelectQuestion;
+        _strQID = _qNum.ToString();
         if (StatusManager.SelectLevel == 5)
         {
             // Level 5 IDs are read as a five-digit prefix minus 99000, then the rest of the
@@ -66,7 +66,7 @@ public class GameStatusDspManager : MonoBehaviour
         {
             // Other levels drop 10000 times the level. Example: level 2, question 20037 gives
             // "lv2_37".
-            _strQID = "lv" + StatusManager.SelectLevel + "_" + (_tempNum - (10000 * StatusManager.SelectLevel));
+            _strQID = "lv" + StatusManager.SelectLevel + "_" + (_qNum - (10000 * StatusManager.SelectLevel));
         }
 
         _textQID.text = "No." + _strQID;

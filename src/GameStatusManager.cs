@@ -94,10 +94,9 @@ public class GameStatusManager : MonoBehaviour {
 
 		_statusManager = GameObject.Find("StatusManager").GetComponent<StatusManager>();
 		for (int a = 0; a < _canvasArr.Length; a++){
-			Canvas tempca = _canvasArr[a];
 			// Pairs canvases and cameras by index, so _cameraArr must be at least as long as
 			// _canvasArr.
-			_statusManager.SetCanvasAcceptValFunc(tempca,_cameraArr[a]);
+			_statusManager.SetCanvasAcceptValFunc(_canvasArr[a],_cameraArr[a]);
 		}
 
 		// データの検索
@@ -140,9 +139,9 @@ public class GameStatusManager : MonoBehaviour {
 	/// </summary>
 	private string GetBigmodePathQStateStrFunc(){
 		int id = StatusManager.SelectQuestion;
-		string first = id.ToString().Substring(0, 5);
-		string second = first + "_" + id.ToString().Substring(5);
-		return "GameData/QuestionState/Q" + first + "/" + second + "/QuestionState_Q" + second + ".es";
+		string bigID = id.ToString().Substring(0, 5);
+		string panelID = bigID + "_" + id.ToString().Substring(5);
+		return "GameData/QuestionState/Q" + bigID + "/" + panelID + "/QuestionState_Q" + panelID + ".es";
 	}
 
 	void Update () {
@@ -184,9 +183,9 @@ public class GameStatusManager : MonoBehaviour {
 			// gives id99000/id99000_123/id99000_123.png.
 			if(qID > 99000){
 				isBigmode = true;
-				string first = qID.ToString().Substring(0, 5);
-				string second = first + "_" + qID.ToString().Substring(5);
-				serverFileName = serverURL + "id" + first + "/id" + second + "/id" + second + ".png";
+				string bigID = qID.ToString().Substring(0, 5);
+				string panelID = bigID + "_" + qID.ToString().Substring(5);
+				serverFileName = serverURL + "id" + bigID + "/id" + panelID + "/id" + panelID + ".png";
 			}
 			var www = new WWW( serverFileName );
 
@@ -225,10 +224,10 @@ public class GameStatusManager : MonoBehaviour {
 
 	private string[] GetBigmodePathStrArr(){
 		int id = StatusManager.SelectQuestion;
-		string first = id.ToString().Substring(0, 5);
-		string second = first + "_" + id.ToString().Substring(5);
-		string third = "Q" + second + "/QuestionState_Q" + second;
-		return new string[]{first,third};
+		string bigID = id.ToString().Substring(0, 5);
+		string panelID = bigID + "_" + id.ToString().Substring(5);
+		string panelPathStr = "Q" + panelID + "/QuestionState_Q" + panelID;
+		return new string[]{bigID,panelPathStr};
 	}
 
 	public void SavePlayingTimeFunc(){

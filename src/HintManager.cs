@@ -57,8 +57,8 @@ public class HintManager : MonoBehaviour {
 		GameStatusManager.CanTap = false;
 		_blockClassArr = _blockManager.GetBlockClassArrFunc();
 		List<BlockClass> missBlockList = new List<BlockClass>();
-		int[] arr = _questionManager.QIntArr;
-		for (int i = 0; i < arr.Length; i++){
+		int[] qIntArr = _questionManager.QIntArr;
+		for (int i = 0; i < qIntArr.Length; i++){
 			int status = _blockClassArr[i].GetStatusNumFunc();
 			// Statuses below 90 count as unsolved cells. If none are left, Random.Range(0,0)
 			// returns 0 and indexing the empty list throws.
@@ -71,11 +71,10 @@ public class HintManager : MonoBehaviour {
 		int selectMissPos = missBlock.BlockNum;
 		// In the answer array, 0 and 2 become a cross and 1 becomes a paint; other values leave
 		// the cell unchanged.
-		int correctStatus = arr[selectMissPos];
+		int correctStatus = qIntArr[selectMissPos];
 		string correctDrawStr = string.Empty;
 
-		int goalPosNum = selectMissPos;
-		float waitSec = _blockManager.TweenMoveSelectPosFunc(goalPosNum);
+		float waitSec = _blockManager.TweenMoveSelectPosFunc(selectMissPos);
 		// Waits until the view has moved to the chosen cell before revealing it.
 		yield return new WaitForSeconds(waitSec);
 
@@ -104,9 +103,9 @@ public class HintManager : MonoBehaviour {
 	private int GetMissBlockNumFunc(){
 		List<int> missBlockList = new List<int>();
 		_blockClassArr = _blockManager.GetBlockClassArrFunc();
-		int[] arr = _blockClassArr.Select(blockClass => blockClass.GetStatusNumFunc()).ToArray();
-		for (int i = 0; i < arr.Length; i++){
-			if(arr[i] < 90){
+		int[] statusNumArr = _blockClassArr.Select(blockClass => blockClass.GetStatusNumFunc()).ToArray();
+		for (int i = 0; i < statusNumArr.Length; i++){
+			if(statusNumArr[i] < 90){
 				missBlockList.Add (i);
 			}
 		}
@@ -126,15 +125,14 @@ public class HintManager : MonoBehaviour {
 		blockList.Add(selectPosNum);
 		blockList.Sort((a,b) => a - b);
 
-		int goalPosNum = selectPosNum;
-		float waitSec = _blockManager.TweenMoveSelectPosFunc(goalPosNum);
+		float waitSec = _blockManager.TweenMoveSelectPosFunc(selectPosNum);
 		yield return new WaitForSeconds (waitSec);
 
 		// 正解の取得
-		int[] arr = _questionManager.QIntArr;
+		int[] qIntArr = _questionManager.QIntArr;
 		for (int i = 0; i < blockList.Count; i++){
 			int posNum = blockList[i];
-			int correctStatus = arr[posNum];
+			int correctStatus = qIntArr[posNum];
 			// 塗りと均しの場合
 			Action action = null;
 			if(correctStatus == 0 || correctStatus == 2){
@@ -170,8 +168,7 @@ public class HintManager : MonoBehaviour {
 		int selectPosNum = GetMissBlockNumFunc();
 		_blockClassArr = _blockManager.GetBlockClassArrFunc();
 
-		int goalPosNum = selectPosNum;
-		float waitSec = _blockManager.TweenMoveSelectPosFunc(goalPosNum);
+		float waitSec = _blockManager.TweenMoveSelectPosFunc(selectPosNum);
 		yield return new WaitForSeconds (waitSec);
 
 		// Integer division already floors. For example, with Col 10 cell 37 lies in row 3, so
@@ -185,10 +182,10 @@ public class HintManager : MonoBehaviour {
 		}
 
 		// 正解の取得
-		int[] arr = _questionManager.QIntArr;
+		int[] qIntArr = _questionManager.QIntArr;
 		for (int i = 0; i < lineBlockArr.Count; i++){
 			int posNum = lineBlockArr[i];
-			int correctStatus = arr[posNum];
+			int correctStatus = qIntArr[posNum];
 			// 塗りと均しの場合
 			Action action = null;
 			if(correctStatus == 0 || correctStatus == 2){

@@ -21,11 +21,11 @@ public class PlayTimeManager : MonoBehaviour {
 		}
 	}
 
-	private string ConvertTimeToStrFunc(float clearTime){
-		clearTime = (int)Mathf.Floor( clearTime );
+	private string ConvertTimeToStrFunc(float playTime){
+		playTime = (int)Mathf.Floor( playTime );
 		// Minutes are not capped at an hour, e.g. 3725s shows as 62:05.
-		float min = Mathf.Floor(clearTime / 60);
-		float sec = Mathf.Floor( clearTime % 60 );
+		float min = Mathf.Floor(playTime / 60);
+		float sec = Mathf.Floor( playTime % 60 );
 		string playTimeStr = min.ToString().PadLeft(2,'0') +":" + sec.ToString().PadLeft(2,'0');
 		return playTimeStr;
 	}

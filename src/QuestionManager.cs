@@ -51,7 +51,7 @@ public IEnumerator InitFunc(){
 _hintNumManager = GameObject.Find("HintNumManager").GetComponent<HintNumManager>();
 _blockLineManager = GameObject.Find("BlockLineManager").GetComponent<BlockLineManager>();
 	
-	yield return LoadQuesionFunc(StatusManager.SelectQuestion);
+	yield return LoadQuestionFunc(StatusManager.SelectQuestion);
 	yield return LoadCompletePngFileFunc(StatusManager.SelectQuestion);
 	
 	IsLoadComplete = true;
@@ -59,7 +59,7 @@ _blockLineManager = GameObject.Find("BlockLineManager").GetComponent<BlockLineMa
 }
 
 
-    IEnumerator LoadQuesionFunc(int qID) {
+    IEnumerator LoadQuestionFunc(int qID) {
 	yield return null;
 	
 	string _textQOrigin = string.Empty;
@@ -74,11 +74,11 @@ _blockLineManager = GameObject.Find("BlockLineManager").GetComponent<BlockLineMa
 	// gives "id99001/id99001_23/id99001_23.mlgc".
 	if(99000 < qID){
 		_isBigMode = true;
-	string number = qID.ToString().Substring(0,5);
-	string number2 = number + "_" + qID.ToString().Substring(5);
+	string bigID = qID.ToString().Substring(0,5);
+	string panelID = bigID + "_" + qID.ToString().Substring(5);
 		
-		_localFileName = "GameData/LocalCacheQData/id" + number + "/id" + number2 + "/id" + number2 + ".mlgc";
-		_serverFileName = _baseURL + "id" + number + "/id" + number2 + "/id" + number2 + ".mlgc";
+		_localFileName = "GameData/LocalCacheQData/id" + bigID + "/id" + panelID + "/id" + panelID + ".mlgc";
+		_serverFileName = _baseURL + "id" + bigID + "/id" + panelID + "/id" + panelID + ".mlgc";
 	}
 
 		//ファイルが、ローカルキャッシュになかったらサーバーから取得
@@ -306,10 +306,10 @@ _blockLineManager = GameObject.Find("BlockLineManager").GetComponent<BlockLineMa
 	bool _isBigMode = false;
 	if(99000 < qID){
 		_isBigMode = true;
-	string number = qID.ToString().Substring(0,5);
-	string number2 = number + "_" + qID.ToString().Substring(5);		
-		_localFileName = "GameData/LocalCacheQData/id" + number + "/id" + number2 + "/id" + number2 + ".png";
-		_serverFileName = _baseURL + "id" + number + "/id" + number2 + "/id" + number2 + ".png";
+	string bigID = qID.ToString().Substring(0,5);
+	string panelID = bigID + "_" + qID.ToString().Substring(5);		
+		_localFileName = "GameData/LocalCacheQData/id" + bigID + "/id" + panelID + "/id" + panelID + ".png";
+		_serverFileName = _baseURL + "id" + bigID + "/id" + panelID + "/id" + panelID + ".png";
 	}
 	
 		//ファイルが、ローカルキャッシュになかったらサーバーから取得

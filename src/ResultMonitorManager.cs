@@ -135,13 +135,13 @@ public void DrawResultMonitorTextureFunc(int posNum, string typeDraw){
 	int _locY = GameStatusManager.Row - (int)Mathf.Floor(posNum/GameStatusManager.Col) - 1;
 
 	// Any typeDraw other than "white" paints blue.
-	Color _tmpDefColor = Color.blue;
+	Color _drawColor = Color.blue;
 		if(typeDraw == "white"){
-		_tmpDefColor = Color.white;
+		_drawColor = Color.white;
 		}
 
 		
-	_resultTexture2D.SetPixel( _locX, _locY, _tmpDefColor);
+	_resultTexture2D.SetPixel( _locX, _locY, _drawColor);
 
 	   // Apply uploads the whole texture on every single cell change.
 	   _resultTexture2D.Apply();
@@ -157,9 +157,9 @@ public Texture2D GetResultMonitorTexture2DFunc(){
 			string _savePath = "GameData/QuestionState/Q" + StatusManager.SelectQuestion + "/SaveBlockStateImage_Q" + StatusManager.SelectQuestion + ".png";
 					
 			if(99000 < StatusManager.SelectQuestion){
-				string number = StatusManager.SelectQuestion.ToString().Substring(0,5);
-				string number2 = number + "_" + StatusManager.SelectQuestion.ToString().Substring(5);		
-				_savePath = "GameData/QuestionState/Q" + number + "/Q" + number2 + "/SaveBlockStateImage_Q" + number2 + ".png";
+				string bigID = StatusManager.SelectQuestion.ToString().Substring(0,5);
+				string panelID = bigID + "_" + StatusManager.SelectQuestion.ToString().Substring(5);		
+				_savePath = "GameData/QuestionState/Q" + bigID + "/Q" + panelID + "/SaveBlockStateImage_Q" + panelID + ".png";
 			}
 			
 			// If InitFunc has not run, _dataManager is null and nothing is saved.

@@ -46,7 +46,7 @@ public void ResetTapMendakoListFunc(){
 /// <summary>
 /// The wait uses scaled time, and a null action just ends the wait.
 /// </summary>
-private IEnumerator DelayMethosFunc( float delay, System.Action action ){
+private IEnumerator DelayMethodFunc( float delay, System.Action action ){
 	yield return new WaitForSeconds(delay);
 	if( action != null ) action();
 }
