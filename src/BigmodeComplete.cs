@@ -87,9 +87,9 @@ public class BigmodeComplete : MonoBehaviour
                 imgTxr.Apply();
 
                 //コメント文生成
-                string tweet = " 『" + (StatusManager.SelectBigmodeNum + 1) + " " + StatusManager.SelectQuestionName + "』";
+                string shareMsg = " 『" + (StatusManager.SelectBigmodeNum + 1) + " " + StatusManager.SelectQuestionName + "』";
 
-                UM_ShareUtility.InstagramShare(tweet, imgTxr);
+                UM_ShareUtility.InstagramShare(shareMsg, imgTxr);
             });
 
         // The StatusManager lookup is skipped if a reference is already held. It stays null when
@@ -248,16 +248,16 @@ public class BigmodeComplete : MonoBehaviour
         // and as the server path.
         string fileName = qID + "/" + qID + fileTypeName + ".png";
 
-        Texture2D mTxr2d;
+        Texture2D texture2d;
 
         // A cache entry that loads as null is deleted so the next attempt downloads it again. This
         // call then leaves the image without a new sprite.
         if (ES2.Exists("GameData/LocalCacheQData/" + fileName))
         {         
-            mTxr2d = ES2.Load<Texture2D>("GameData/LocalCacheQData/" + fileName);
+            texture2d = ES2.Load<Texture2D>("GameData/LocalCacheQData/" + fileName);
 
             //エラーの場合はファイルを削除して再ダウンロードするようにする
-            if (mTxr2d == null)
+            if (texture2d == null)
             {
                 ES2.Delete("GameData/LocalCacheQData/" + fileName);
                 yield break;
@@ -307,10 +307,10 @@ public class BigmodeComplete : MonoBehaviour
             // The downloaded texture is copied before saving, and the copy is what gets cached and
             // shown.
             Texture2D wwwTexture = www.texture;
-            mTxr2d = Instantiate(wwwTexture) as Texture2D;
+            texture2d = Instantiate(wwwTexture);
 #endregion
 
-            ES2.Save(mTxr2d,"GameData/LocalCacheQData/" + fileName); //ES2テキストデータスクリプトに保存
+            ES2.Save(texture2d,"GameData/LocalCacheQData/" + fileName); //ES2テキストデータスクリプトに保存
 
             //画像データの削除
             Destroy(wwwTexture);
@@ -322,12 +322,12 @@ public class BigmodeComplete : MonoBehaviour
         #region 2020/08/02　アトラスを作るとpng化ができないので対策
         //２　SetPixelsをアレンジする
         //テクスチャ作成
-        Texture2D myTexture = new Texture2D(mTxr2d.width, mTxr2d.height, TextureFormat.RGBA32, false);
+        Texture2D myTexture = new Texture2D(texture2d.width, texture2d.height, TextureFormat.RGBA32, false);
         //拡大の際のフィルタリングを"Point (no filter)"に設定する
         myTexture.wrapMode = TextureWrapMode.Clamp;
         myTexture.filterMode = FilterMode.Point;
 
-        myTexture.SetPixels(mTxr2d.GetPixels(0, 0, mTxr2d.width, mTxr2d.height));
+        myTexture.SetPixels(texture2d.GetPixels(0, 0, texture2d.width, texture2d.height));
         myTexture.Apply();
         #endregion
 
@@ -346,6 +346,6 @@ public class BigmodeComplete : MonoBehaviour
         yield return null;
 
         //この画像はもう使わないため削除する
-        Destroy(mTxr2d);
+        Destroy(texture2d);
     }
 }

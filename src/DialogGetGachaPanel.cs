@@ -140,9 +140,9 @@ public class DialogGetGachaPanel : MonoBehaviour {
         _resultLockPanelGO.transform.localScale = Vector3.zero;
         _gachaManager.EffectBGRootGO.transform.localPosition = _resultLockPanelGO.transform.localPosition;
 
-        Text textGO = _resultLockPanelGO.transform.Find("textResultLockPanelNum").GetComponent<Text>();
+        Text textLockPanelNum = _resultLockPanelGO.transform.Find("textResultLockPanelNum").GetComponent<Text>();
         // Panel indices are stored from zero and shown from one, so index 4 reads "5".
-        textGO.text = (_selectDuplicateNum + 1).ToString();
+        textLockPanelNum.text = (_selectDuplicateNum + 1).ToString();
         Image imageStar1 = _lockRootGO.transform.Find("imageStar1").GetComponent<Image>();
         Image imageStar2 = _lockRootGO.transform.Find("imageStar2").GetComponent<Image>();
         Image imageStar3 = _lockRootGO.transform.Find("imageStar3").GetComponent<Image>();
@@ -165,26 +165,26 @@ public class DialogGetGachaPanel : MonoBehaviour {
         imageGetStar.transform.localScale = Vector3.zero;
 
         // くすみ 黄色
-        Color color = new Color((float)144 / 255f, (float)144 / 255f, (float)144 / 255f, 1);
-        Color color2 = new Color(1, (float)196f / 255f, (float)56f / 255f, 1);
+        Color colorDull = new Color(144 / 255f, 144 / 255f, 144 / 255f, 1);
+        Color colorYellow = new Color(1, 196f / 255f, 56f / 255f, 1);
 
-        imageStar1.color = color;
-        imageStar2.color = color;
-        imageStar3.color = color;
+        imageStar1.color = colorDull;
+        imageStar2.color = colorDull;
+        imageStar3.color = colorDull;
 
         GameObject targetStarGO = imageStar1.gameObject;
         // _duplicateCnt is the count read before this draw's increment. With 0 the first star
         // lights, with 1 the second, and with 2 the third, while earlier stars turn yellow.
         if (_duplicateCnt == 2)
         {
-            imageStar1.color = color2;
-            imageStar2.color = color2;
+            imageStar1.color = colorYellow;
+            imageStar2.color = colorYellow;
 
             targetStarGO = imageStar3.gameObject;
         }
         else if (_duplicateCnt == 1)
         {
-            imageStar1.color = color2;
+            imageStar1.color = colorYellow;
 
             targetStarGO = imageStar2.gameObject;
         }
@@ -193,7 +193,7 @@ public class DialogGetGachaPanel : MonoBehaviour {
             targetStarGO = imageStar1.gameObject;
         }
 
-        imageGetStar.color = color2;
+        imageGetStar.color = colorYellow;
         Button btnClose = _lockRootGO.transform.Find("btnClose").GetComponent<Button>();
         btnClose.onClick.RemoveAllListeners();
         btnClose.onClick.AddListener(() => {
@@ -233,16 +233,16 @@ public class DialogGetGachaPanel : MonoBehaviour {
         imageGetStarGO.transform.DOScale(1, 0.75f).SetEase(Ease.InOutBack);
 
 
-        GameObject particleTargetGO2 = Instantiate(_gachaManager.GetPrticleGO);
-        particleTargetGO2.name = "getParticleCopy";
-        particleTargetGO2.transform.SetParent(_gachaManager.GetPrticleGO.transform.parent);
-        particleTargetGO2.transform.localScale = _gachaManager.GetPrticleGO.transform.localScale;
-        particleTargetGO2.transform.position = targetStarGO.transform.position;
-        particleTargetGO2.gameObject.SetActive(true);
+        GameObject getParticleCopyGO = Instantiate(_gachaManager.GetPrticleGO);
+        getParticleCopyGO.name = "getParticleCopy";
+        getParticleCopyGO.transform.SetParent(_gachaManager.GetPrticleGO.transform.parent);
+        getParticleCopyGO.transform.localScale = _gachaManager.GetPrticleGO.transform.localScale;
+        getParticleCopyGO.transform.position = targetStarGO.transform.position;
+        getParticleCopyGO.gameObject.SetActive(true);
 
         // The particle copy removes itself after 2 seconds, so repeated draws do not pile up
         // copies.
-        Destroy(particleTargetGO2, 2f);
+        Destroy(getParticleCopyGO, 2f);
 
         yield return null;
 
@@ -441,23 +441,23 @@ public class DialogGetGachaPanel : MonoBehaviour {
             _dataManager.SetIsUnlockPanelInBigmodeQFunc(isUnlockArr, _baseID);
         }
 
-        List<int> tempPanelArr = new List<int>();
+        List<int> lockPanelNumArr = new List<int>();
         for (int i = 0; i < isUnlockArr.Length; i++)
         {
             if (!isUnlockArr[i])
             {
-                tempPanelArr.Add(i);
+                lockPanelNumArr.Add(i);
             }
         }
 
         // 全て解放済みなら解放なし
-        if (tempPanelArr.Count == 0)
+        if (lockPanelNumArr.Count == 0)
         {
             return;
         }
 
         // 未解放パネルから抽選
-        _selectUnlockNum = tempPanelArr[Random.Range(0, tempPanelArr.Count)];
+        _selectUnlockNum = lockPanelNumArr[Random.Range(0, lockPanelNumArr.Count)];
 
         // 解放
         isUnlockArr[_selectUnlockNum] = true;

@@ -28,7 +28,7 @@ public class GameClearManager : MonoBehaviour
     [SerializeField]
     private Text _textClearTime;
     private GameObject _animeRootGO;
-    private GameStatusManager _gameStatueManager;
+    private GameStatusManager _gameStatusManager;
     private DataManager _dataManager;
     private CoinManager _coinManager;
     private StatusManager _statusManager;
@@ -59,7 +59,7 @@ public class GameClearManager : MonoBehaviour
 
     public void InitFunc()
     {
-        this._gameStatueManager = GameObject.Find("GameStatusManager").GetComponent<GameStatusManager>();
+        this._gameStatusManager = GameObject.Find("GameStatusManager").GetComponent<GameStatusManager>();
         this._dataManager = GameObject.Find("DataManager").GetComponent<DataManager>();
         this._coinManager = GameObject.Find("CoinManager").GetComponent<CoinManager>();
         this._soundManager = GameObject.Find("SoundManager").GetComponent<SoundManager>();
@@ -81,8 +81,8 @@ public class GameClearManager : MonoBehaviour
             // PlayTime 125.7 gives "2分05秒": whole minutes, then seconds padded to two digits.
             var shareMsg = col + "ｘ" + row + " No." + this.GetUnderQNumFunc() + " 『" + StatusManager.SelectQuestionName
                            + "』"
-                           + Mathf.Floor(this._gameStatueManager.PlayTime / 60) + "分"
-                           + ((int)Mathf.Floor(this._gameStatueManager.PlayTime % 60)).ToString().PadLeft(2, '0')
+                           + Mathf.Floor(this._gameStatusManager.PlayTime / 60) + "分"
+                           + ((int)Mathf.Floor(this._gameStatusManager.PlayTime % 60)).ToString().PadLeft(2, '0')
                            + "秒でクリア！";
             this._twitterManager.StartCoroutine(this._twitterManager.TweetFunc(shareMsg,
                 "#ロジック2018 https://app.example/download", tex));
@@ -100,8 +100,8 @@ public class GameClearManager : MonoBehaviour
             var row = GameStatusManager.Row;
             var shareMsg = col + "ｘ" + row + " No." + this.GetUnderQNumFunc() + " 『" + StatusManager.SelectQuestionName
                            + "』"
-                           + Mathf.Floor(this._gameStatueManager.PlayTime / 60) + "分"
-                           + ((int)Mathf.Floor(this._gameStatueManager.PlayTime % 60)).ToString().PadLeft(2, '0') + "秒でクリア！";
+                           + Mathf.Floor(this._gameStatusManager.PlayTime / 60) + "分"
+                           + ((int)Mathf.Floor(this._gameStatusManager.PlayTime % 60)).ToString().PadLeft(2, '0') + "秒でクリア！";
 
             UM_ShareUtility.InstagramShare(shareMsg, tex);
         });
@@ -274,8 +274,8 @@ public class GameClearManager : MonoBehaviour
         }
 
         // The same split as the share text, shown as "2:05" for 125.7 seconds.
-        this._textClearTime.text = Mathf.Floor(this._gameStatueManager.PlayTime / 60) + ":"
-                                   + ((int)Mathf.Floor(this._gameStatueManager.PlayTime % 60)).ToString().PadLeft(2, '0');
+        this._textClearTime.text = Mathf.Floor(this._gameStatusManager.PlayTime / 60) + ":"
+                                   + ((int)Mathf.Floor(this._gameStatusManager.PlayTime % 60)).ToString().PadLeft(2, '0');
 
         this._animeRootGO.transform.DOScale(1, 0.75f).SetEase(Ease.OutBack).SetDelay(1f).OnComplete(() =>
         {
@@ -287,7 +287,7 @@ public class GameClearManager : MonoBehaviour
                 if (StatusManager.SelectLevel != 5)
                 {
                     var dialogGetDia1 =
-                        Instantiate(Resources.Load("Common/CanvasDialogGetDia1") as GameObject) as GameObject;
+                        Instantiate(Resources.Load("Common/CanvasDialogGetDia1") as GameObject);
                     dialogGetDia1.transform.localScale = Vector3.one;
                     dialogGetDia1.transform.localPosition = Vector3.zero;
                     dialogGetDia1.SetActive(true);
@@ -295,7 +295,7 @@ public class GameClearManager : MonoBehaviour
                         dialogGetDia1.transform.Find("DialogGetClearBonusDia")
                             .GetComponent<DialogGetClearBonusDia>();
 
-                    getDia1.StartCoroutine(getDia1.InitFunc((int) this._gameStatueManager.PlayTime,
+                    getDia1.StartCoroutine(getDia1.InitFunc((int) this._gameStatusManager.PlayTime,
                         this._isFirstClear, this._isClearTargetTime));
 
                     // The scale tween acts as a 3.6-second timer, so the result buttons appear
@@ -321,7 +321,7 @@ public class GameClearManager : MonoBehaviour
 
 
         // 写真スクショ
-        var tex = this._gameStatueManager.ClearImageTexture2D;
+        var tex = this._gameStatusManager.ClearImageTexture2D;
         // The clear image is copied into a new RGBA32 texture for display, so the game's texture
         // is left as it is.
         Texture2D newTexture =
@@ -337,10 +337,10 @@ public class GameClearManager : MonoBehaviour
             Vector2.one * 0.5f
         );
 
-        var effectG = this.transform.Find("GameClearRootGO/AnimeRootGO/EffectRootGO");
-        for (int i = 0; i < effectG.transform.childCount; i++)
+        var effectRootTr = this.transform.Find("GameClearRootGO/AnimeRootGO/EffectRootGO");
+        for (int i = 0; i < effectRootTr.transform.childCount; i++)
         {
-            var dotweenAnime = effectG.GetChild(i).GetComponent<DOTweenAnimation>();
+            var dotweenAnime = effectRootTr.GetChild(i).GetComponent<DOTweenAnimation>();
             // Each effect starts 1.5 to 2.0 seconds in, after the 1-second delay before the dialog
             // scales up.
             dotweenAnime.delay = Random.Range(0.25f, 0.75f) + 1.25f;
@@ -363,9 +363,9 @@ public class GameClearManager : MonoBehaviour
 
         var starParticle = GameObject.Find("StarsBlue");
         var particle = starParticle.GetComponent<ParticleSystem>();
-        var ma = particle.main;
+        var mainModule = particle.main;
         // Zero start delay makes the stars begin immediately.
-        ma.startDelayMultiplier = 0f;
+        mainModule.startDelayMultiplier = 0f;
         particle.Play();
     }
 
@@ -382,7 +382,7 @@ public class GameClearManager : MonoBehaviour
         this._isFirstClear = this._dataManager.GetIsFirstClearQuestionFunc(strNum);
         //========================================================================================
         // 目標クリアタイム関連
-        var clearTime = (int) Mathf.Floor(this._gameStatueManager.PlayTime);
+        var clearTime = (int) Mathf.Floor(this._gameStatusManager.PlayTime);
         // The bonus flags are read here, before the save calls below overwrite them, so this clear
         // can still earn the first-clear and target-time rewards.
         this._isClearTargetTime = clearTime <= StatusManager.QuestionTargetClearTime; // 目標クリアタイムを達成したか
@@ -415,9 +415,9 @@ public class GameClearManager : MonoBehaviour
         var clearbestTime = this._dataManager.GetSaveClearQuestionBestTimeFunc(strNum);
         // A stored best time of 0 means no best time yet, so the first clear always writes one.
         // For example, a stored 95 and a play time of 80.4 saves 80.
-        if (this._gameStatueManager.PlayTime < clearbestTime || clearbestTime == 0)
+        if (this._gameStatusManager.PlayTime < clearbestTime || clearbestTime == 0)
         {
-            this._dataManager.SetSaveClearQuestionBestTimeFunc((int) this._gameStatueManager.PlayTime,
+            this._dataManager.SetSaveClearQuestionBestTimeFunc((int) this._gameStatusManager.PlayTime,
                 strNum);
         }
 
@@ -430,7 +430,7 @@ public class GameClearManager : MonoBehaviour
         }
 
         // The timer is reset only after every time-based value above has been read and saved.
-        this._gameStatueManager.ResetPlayingTimeFunc();
+        this._gameStatusManager.ResetPlayingTimeFunc();
 
 
         // 保存してる問題の削除
@@ -452,8 +452,8 @@ public class GameClearManager : MonoBehaviour
             case 5:
                 // With SelectBigmodeNum 0, this removes "99001" from the id's text, so 990013
                 // becomes 3.
-                var strNum = (99000 + StatusManager.SelectBigmodeNum+1).ToString();
-                var startLv5StageNum = StatusManager.SelectQuestion.ToString().Replace(strNum, string.Empty);
+                var bigmodePrefix = (99000 + StatusManager.SelectBigmodeNum+1).ToString();
+                var startLv5StageNum = StatusManager.SelectQuestion.ToString().Replace(bigmodePrefix, string.Empty);
                 return System.Convert.ToInt32(startLv5StageNum);
             default:
                 // For example, level 2 and question 20015 give 15.

@@ -17,7 +17,7 @@ public class TitleClearStatusManager : MonoBehaviour
 
 	private QuestionLoadManager.QuestionDataList[][] _qListArr;
 
-	private int[] _isClearArr;
+	private int[] _clearCntArr;
 
 	private StatusManager _statusManager;
 	private DataManager _dataManager;
@@ -58,20 +58,20 @@ public class TitleClearStatusManager : MonoBehaviour
 	IEnumerator SetClearCntArrFunc()
 	{
 		int[] cntArr = new int[_qListArr.Length];
-		_isClearArr = new int[_qListArr.Length];
+		_clearCntArr = new int[_qListArr.Length];
 
 		for (int i = 0; i < _qListArr.Length; i++)
 		{
 			int ind = i;
-			_isClearArr[ind] = 0;
+			_clearCntArr[ind] = 0;
 
 			for (int j = 0; j < _qListArr[i].Length; j++)
 			{
-				QuestionLoadManager.QuestionDataList qID = _qListArr[i][j];
+				QuestionLoadManager.QuestionDataList qData = _qListArr[i][j];
 
 				// The first callback counts cleared questions and the second counts all checked
 				// ones. Both capture ind, a copy of i, so each lambda updates its own level.
-				GetClearStatusFunc(qID, () => { _isClearArr[ind]++; }, () => { cntArr[ind]++; });
+				GetClearStatusFunc(qData, () => { _clearCntArr[ind]++; }, () => { cntArr[ind]++; });
 
 			}
 		}
@@ -81,7 +81,7 @@ public class TitleClearStatusManager : MonoBehaviour
 		{
 			// Rounds down. For example, 7 cleared out of 20 gives 35%. A level with no questions
 			// divides 0 by 0, which gives NaN.
-			int percentage = (int)Math.Floor(_isClearArr[i] / (float)_qListArr[i].Length * 100);
+			int percentage = (int)Math.Floor(_clearCntArr[i] / (float)_qListArr[i].Length * 100);
 			int j = i;
 			int val = 0;
 
@@ -102,24 +102,24 @@ public class TitleClearStatusManager : MonoBehaviour
 				_textArr[j].text = val + "%";
 
 				_liquidVolumeArr[j].alpha = 1f;
-				float hogehoe = x <= 0 ? minVal: x;
-				_liquidVolumeArr[j].level = hogehoe / 100f;
+				float levelPercent = x <= 0 ? minVal: x;
+				_liquidVolumeArr[j].level = levelPercent / 100f;
 
 			}, percentage, 3f);
 		}
 	}
 
-	void GetClearStatusFunc(QuestionLoadManager.QuestionDataList qID, Action clearCntAction, Action checkCntAction)
+	void GetClearStatusFunc(QuestionLoadManager.QuestionDataList qData, Action clearCntAction, Action checkCntAction)
 	{
 		// Removes "id" and "_", so "id10001" becomes "10001" and "id99001_3" becomes "990013".
-		string saveKey = qID.QId.Replace("id", string.Empty);
+		string saveKey = qData.QId.Replace("id", string.Empty);
 		saveKey = saveKey.Replace("_", string.Empty);
 
 		checkCntAction();
 
-		bool contentCheckFlag = false;
-		contentCheckFlag = _dataManager.GetSaveClearQuestionIsClearFunc(saveKey);
-		if (contentCheckFlag)
+		bool isClear = false;
+		isClear = _dataManager.GetSaveClearQuestionIsClearFunc(saveKey);
+		if (isClear)
 		{
 			clearCntAction();
 		}

@@ -70,10 +70,10 @@ public class TitleManager : MonoBehaviour
 		QuestionLoadManager.QuestionDataList[] questionDataListArr = _statusManager.QuestionDataListsArr[4];
 		for (int k = 0; k < questionDataListArr.Length; k++)
 		{
-			string s = questionDataListArr[k].QId.Split('_')[0];
-			if (!_bigmodeBaseIDArr.Contains(s))
+			string baseID = questionDataListArr[k].QId.Split('_')[0];
+			if (!_bigmodeBaseIDArr.Contains(baseID))
 			{
-				_bigmodeBaseIDArr.Add(s);
+				_bigmodeBaseIDArr.Add(baseID);
 			}
 		}
 
@@ -82,12 +82,12 @@ public class TitleManager : MonoBehaviour
 		bool[][] isUnlockPanelArrArr = new bool[_bigmodeBaseIDArr.Count][];
 		for (int k = 0; k < _bigmodeBaseIDArr.Count; k++)
 		{
-			QuestionLoadManager.QuestionDataList[] questionDataListsArr = SetBigmodeArrFunc(k);
+			QuestionLoadManager.QuestionDataList[] bigmodeQArr = SetBigmodeArrFunc(k);
 
 			isUnlockPanelArrArr[k] = _dataManager.GetIsUnlockPanelInBigmodeQFunc(_bigmodeBaseIDArr[k]);
 			if (isUnlockPanelArrArr[k] == null)
 			{
-				isUnlockPanelArrArr[k] = new bool[questionDataListsArr.Length];
+				isUnlockPanelArrArr[k] = new bool[bigmodeQArr.Length];
 				_dataManager.SetIsUnlockPanelInBigmodeQFunc(isUnlockPanelArrArr[k], _bigmodeBaseIDArr[k]);
 			}
 		}
@@ -133,15 +133,15 @@ public class TitleManager : MonoBehaviour
 
 				nextBasePath = "GameData/QuestionState/Q" + nextqId + "/" + scriptName + ".png";
 
-				int input_bigmode_num = Convert.ToInt32(nextqId.Split('_')[0]) - 99000;
-				int input_stage_num = Convert.ToInt32(lastSelectBigQuestionNum);
+				int bigmodeNum = Convert.ToInt32(nextqId.Split('_')[0]) - 99000;
+				int stageNum = lastSelectBigQuestionNum;
 				// A stage number of 0 or less is treated as 1 so that the panel index below stays
 				// at 0 or higher.
-				if (input_stage_num <= 0)
+				if (stageNum <= 0)
 				{
-					input_stage_num = 1;
+					stageNum = 1;
 				}
-				if (isUnlockPanelArrArr[input_bigmode_num - 1][input_stage_num - 1])
+				if (isUnlockPanelArrArr[bigmodeNum - 1][stageNum - 1])
 				{
 					SetContinueQuestionImageFunc(nextBasePath, lastSelectStageLv, lastSelectQuestion);
 					return;
@@ -213,7 +213,7 @@ public class TitleManager : MonoBehaviour
 		// default is level 1, question 1.
 		if (lastsavedLv != 0)
 		{
-			SetContinueQuestionImageFunc(string.Empty, lastsavedLv, Convert.ToInt32(lastsavedQ));
+			SetContinueQuestionImageFunc(string.Empty, lastsavedLv, lastsavedQ);
 		}
 		else
 		{
@@ -370,7 +370,7 @@ public class TitleManager : MonoBehaviour
 		StatusManager.OldSceneName = "Title";
 		StatusManager.NowSceneName = "Game";
 		StatusManager.SelectLevel = lvNum;
-		StatusManager.SelectQuestion = Convert.ToInt32(qNum);
+		StatusManager.SelectQuestion = qNum;
 
 
 		Debug.Log("GotoSelectStageFunc lvNum : " + lvNum);
