@@ -12,7 +12,7 @@ public class DebugDailyChallengeControl : MonoBehaviour {
 	[SerializeField] private Button _btnResetSelectCnt;
 	[SerializeField] private Text _textIsClear;
 	
-	private DailyChallengeManager _dailyChallegeManager;
+	private DailyChallengeManager _dailyChallengeManager;
 	private QuestionLoadManager	_questionLoadManager;
 
 	/// <summary>
@@ -59,9 +59,9 @@ public class DebugDailyChallengeControl : MonoBehaviour {
 			yield return null;
 		}
 
-		_dailyChallegeManager = GameObject.Find("DailyChallengeManager").GetComponent<DailyChallengeManager>();
+		_dailyChallengeManager = GameObject.Find("DailyChallengeManager").GetComponent<DailyChallengeManager>();
 
-		string qIDAndIsClearStr = _dailyChallegeManager.GetDailyQuestionFunc();
+		string qIDAndIsClearStr = _dailyChallengeManager.GetDailyQuestionFunc();
 		string qID = qIDAndIsClearStr;
 		bool isCleared = false;
 		// The value is either a bare qID or "qID,isClear"; without a comma the state counts as not
@@ -79,9 +79,9 @@ public class DebugDailyChallengeControl : MonoBehaviour {
 	/// date.
 	/// </summary>
 	private void SetIsClearFunc(bool isClear) {
-		_dailyChallegeManager = GameObject.Find("DailyChallengeManager").GetComponent<DailyChallengeManager>();
+		_dailyChallengeManager = GameObject.Find("DailyChallengeManager").GetComponent<DailyChallengeManager>();
 
-		string qIDAndIsClearStr = _dailyChallegeManager.GetDailyQuestionFunc();
+		string qIDAndIsClearStr = _dailyChallengeManager.GetDailyQuestionFunc();
 		string qID = qIDAndIsClearStr;
 		bool isCleared = false;
 		if(qIDAndIsClearStr.Contains(",") == true) {
@@ -100,7 +100,7 @@ public class DebugDailyChallengeControl : MonoBehaviour {
 		Debug.Log("ES2.Load<string>(dailyChallengeQIDCntES2FileName) : " + ES2.Load<string>(_dailyChallengeQIDEveryDayES2FileName));
 
 		// Reads back through the manager so the label shows how the game now sees the saved entry.
-		qIDAndIsClearStr = _dailyChallegeManager.GetDailyQuestionFunc();
+		qIDAndIsClearStr = _dailyChallengeManager.GetDailyQuestionFunc();
 		qID = qIDAndIsClearStr;
 		Debug.Log("qIDAndIsClearStr : " + qIDAndIsClearStr);
 		isCleared = false;

@@ -121,7 +121,7 @@ public class DebugQStateControl : MonoBehaviour
 		_btnPanelUnlock.onClick.AddListener(() => { SetLockStateFunc(true); });
 		_btnPanelLock.onClick.AddListener(() => { SetLockStateFunc(false); });
 		//Panel Low Clear Button
-		_btnPanelClear63.onClick.AddListener(()=>{ClearPanle63();});
+		_btnPanelClear63.onClick.AddListener(()=>{ClearPanel63();});
 		// ビッグモードリセットボタン
 		_btnBigmodeReset.onClick.AddListener(() => { BigmodeReset(); });
 		// ビッグモード全パネルオープンボタン
@@ -281,10 +281,10 @@ public class DebugQStateControl : MonoBehaviour
 		}
 
 		//int型に変換
-		int insertCnt = System.Convert.ToInt32(inputStr);
+		int clearTimeSec = System.Convert.ToInt32(inputStr);
 
 		//保存
-		_dataManager.SetSaveClearQuestionBestTimeFunc(insertCnt, qID);
+		_dataManager.SetSaveClearQuestionBestTimeFunc(clearTimeSec, qID);
 
 		//表示と保存
 		SetShowStateFunc(qID);
@@ -333,10 +333,10 @@ public class DebugQStateControl : MonoBehaviour
 	}
 
 	// Target Time Clear
-	void SetIsTargetTimeClearFunc(bool isClear)
+	void SetIsTargetTimeClearFunc(bool isTargetTimeClear)
 	{
 		//状態を保存
-		_dataManager.SetIsAcquiredTargetTimeClearBonusQuestionFunc(isClear,_textSelectQID.text);
+		_dataManager.SetIsAcquiredTargetTimeClearBonusQuestionFunc(isTargetTimeClear,_textSelectQID.text);
 
 		//表示
 		SetShowStateFunc(_textSelectQID.text);
@@ -387,7 +387,7 @@ public class DebugQStateControl : MonoBehaviour
 	/// This opens all 64 panels and marks every question cleared except one random one. That leaves
 	/// the board one step from completion.
 	/// </summary>
-	void ClearPanle63()
+	void ClearPanel63()
 	{
 		if (_selectLv == 5)
 		{
@@ -515,10 +515,10 @@ public class DebugQStateControl : MonoBehaviour
 	void SelectLvAllClearFunc()
 	{
 		//入力されたlevel内問題すべてクリアする
-		string tmpStr = _inputFieldSelectQID.text;
+		string inputStr = _inputFieldSelectQID.text;
 		// The level comes from the first digit of the typed QID, and 9 (big IDs 99xxx) maps to
 		// level 5. Example: "30012" selects level 3. Empty input throws here.
-		int selectLvNum = System.Convert.ToInt32(tmpStr.Substring(0,1));
+		int selectLvNum = System.Convert.ToInt32(inputStr.Substring(0,1));
 		if(selectLvNum==9){
 			selectLvNum = 5;
 		}
@@ -686,10 +686,10 @@ public class DebugQStateControl : MonoBehaviour
 	{
 		//strArr[] 0:bigmodeのとき 1:何番目の0->63
 		string tmpQNumPath = strArr[0] + "_" + strArr[1];
-		string tmpStrArr0 = strArr[0];
+		string qBase = strArr[0];
 		// Example: ["99001","3"] gives "Q99001_3/QuestionState_Q99001_3".
-		string tmpStrArr1 = "Q" + tmpQNumPath + "/QuestionState_Q" + tmpQNumPath;
-		return new string[] { tmpStrArr0, tmpStrArr1 };
+		string qStatePath = "Q" + tmpQNumPath + "/QuestionState_Q" + tmpQNumPath;
+		return new string[] { qBase, qStatePath };
 	}
 
 	// qNumからlv数字にセットする

@@ -107,7 +107,7 @@ public class SelectStageManager : MonoBehaviour
 	// 選択しているビッグモードの絵画の名前
 	string _selectBigmodeQName;
 	// クリアしている問題数
-	int _isClearCnt;
+	int _clearCnt;
 	// 広告マネージャー
 	AdManager _adManager;
 
@@ -380,7 +380,7 @@ public class SelectStageManager : MonoBehaviour
 			InitSetBtnSpriteFunc();
 		}else{
 			StopAllCoroutines();
-			StartCoroutine(UpdateNormlPageFunc());
+			StartCoroutine(UpdateNormalPageFunc());
 		}
 
 		// 選択したレベル更新
@@ -408,7 +408,7 @@ public class SelectStageManager : MonoBehaviour
 	/// <summary>
 	/// 通常のレベル選択表示
 	/// </summary>
-	private IEnumerator UpdateNormlPageFunc(){
+	private IEnumerator UpdateNormalPageFunc(){
 		_nowLoadingCanvas.gameObject.SetActive( true );
 
 		// コピーしたビッグモードを削除
@@ -463,7 +463,7 @@ public class SelectStageManager : MonoBehaviour
 
 		// フレーム短縮
 		float goNextFrameTime = Time.realtimeSinceStartup + 0.02f;
-		_isClearCnt = 0;
+		_clearCnt = 0;
 
 		for(int i = 0; i < qIDArr.Length; i++){
 			if (Time.realtimeSinceStartup >= goNextFrameTime){
@@ -483,7 +483,7 @@ public class SelectStageManager : MonoBehaviour
 			spacerGO.transform.localScale = Vector3.one;
 			spacerGO.AddComponent<RectTransform>();
 		}
-		_textClearState.text = "クリア状況z" + _isClearCnt + "/" + (qIDArr.Length) + "z問";
+		_textClearState.text = "クリア状況z" + _clearCnt + "/" + (qIDArr.Length) + "z問";
 
 		_nowLoadingCanvas.gameObject.SetActive( false );
 	}
@@ -492,7 +492,7 @@ public class SelectStageManager : MonoBehaviour
 	/// <summary>
 	/// Qのボタン一個分の生成
 	/// </summary>
-	private IEnumerator SetQBtnFunc( Transform btnParent, Color[] colorArr, QuestionLoadManager.QuestionDataList qID ){
+	private IEnumerator SetQBtnFunc( Transform btnParent, Color[] colorArr, QuestionLoadManager.QuestionDataList qData ){
 
 		GameObject btnGO = null;
 
@@ -511,11 +511,11 @@ public class SelectStageManager : MonoBehaviour
 		// 作っている間の隠し
 		bgImage.color = Color.black;
 		// The save key is the ID with "id" and '_' removed.
-		string qNum = qID.QId.Replace("id", string.Empty);
+		string qNum = qData.QId.Replace("id", string.Empty);
 		qNum = qNum.Replace("_", string.Empty);
 		btnQ.QNum = Convert.ToInt32( qNum );
-		btnQ.QLvNum = Convert.ToInt32( qID.QLv );
-		btnQ.QName = qID.QName;
+		btnQ.QLvNum = Convert.ToInt32( qData.QLv );
+		btnQ.QName = qData.QName;
 
 		Text textQNum = btnQ.TextQNum;
 		// Question IDs carry the level in the ten-thousands digit, with level 5 using base 99000.
@@ -524,11 +524,11 @@ public class SelectStageManager : MonoBehaviour
 		if( StatusManager.SelectLevel == 5 ){
 			baseQNum = 99000;
 		}
-		int noQ = Convert.ToInt32(qID.QId.Replace("id", string.Empty)) - baseQNum;
+		int noQ = Convert.ToInt32(qData.QId.Replace("id", string.Empty)) - baseQNum;
 		textQNum.text = "No."+noQ.ToString().PadLeft(3,'0');
 
 		Text textName = btnQ.TextName;
-		textName.text = qID.QName;
+		textName.text = qData.QName;
 		// Names longer than 6 characters lose 2 points of font size per extra character, plus 1.
 		// For example, an 8-character name loses 5.
 		if(textName.text.Length > 6){
@@ -565,7 +565,7 @@ public class SelectStageManager : MonoBehaviour
 			textName.text = "???";
 
 			// プレイ途中の盤面画像のパス
-			string gameDataPathBlockStateStr = "GameData/QuestionState/Q" + qNum + "/SaveBlockStateImage_Q" + qID.QId.Replace("id", string.Empty) + ".png";
+			string gameDataPathBlockStateStr = "GameData/QuestionState/Q" + qNum + "/SaveBlockStateImage_Q" + qData.QId.Replace("id", string.Empty) + ".png";
 			// クリアしていなくてプレイしている途中がある
 			if( ES2.Exists( gameDataPathBlockStateStr ) ){
 				// 途中から
@@ -579,10 +579,10 @@ public class SelectStageManager : MonoBehaviour
 		}else{
 
 			// クリアしている
-			_isClearCnt++;
+			_clearCnt++;
 
 			textName.font = _fontBtnQDevice;
-			textName.text = qID.QName;
+			textName.text = qData.QName;
 			textClearTime.text = "クリア" + ConvertTimeToStrFunc( clearBestTime );
 
 			btnQ.TextContinue.gameObject.SetActive(false);
@@ -597,10 +597,10 @@ public class SelectStageManager : MonoBehaviour
 			bgImage.color = colorArr[2];
 
 			// ローカルにあるものはローカルから取得
-			StartCoroutine(SetClearImageFunc(Convert.ToInt32(qID.QId.Replace("id", string.Empty)), clearImage));
+			StartCoroutine(SetClearImageFunc(Convert.ToInt32(qData.QId.Replace("id", string.Empty)), clearImage));
 		}
 
-		int levelNum = GetQLvToLvNumFunc( Convert.ToInt32( qID.QLv ) );
+		int levelNum = GetQLvToLvNumFunc( Convert.ToInt32( qData.QLv ) );
 		for( int i = 0; i < 5; i++ )
 		{
 			btnQ.LevelStarGOArr[ i ].SetActive( false );
@@ -613,7 +613,7 @@ public class SelectStageManager : MonoBehaviour
 
 		// Each button finishes in its own frame, so the count is refreshed as every button
 		// completes.
-		_textClearState.text = "クリア状況z" + _isClearCnt + "/" + ( _statusManager.QuestionDataListsArr[ ( StatusManager.SelectLevel - 1 ) ].Length )+ "z問";
+		_textClearState.text = "クリア状況z" + _clearCnt + "/" + ( _statusManager.QuestionDataListsArr[ ( StatusManager.SelectLevel - 1 ) ].Length )+ "z問";
 
 	}
 
@@ -661,7 +661,7 @@ public class SelectStageManager : MonoBehaviour
 	private int GetQLvToLvNumFunc( int qLv ){
 		// Maps a question level 1 to 200 to a star index 1 to 5, in bands of 40. For example, 39
 		// gives 1, 40 gives 2, and 200 would give 6, so it is capped to 5.
-		double result = (Math.Floor( (double)(qLv / 40f) ) + 1);
+		double result = (Math.Floor( qLv / 40f ) + 1);
 		if( result > 5 ){
 			result = 5;
 		}
@@ -800,7 +800,7 @@ public class SelectStageManager : MonoBehaviour
 		GachaManager gachaManager = GameObject.Find("GachaManager").GetComponent<GachaManager>();
 		Sprite spriteNoClear = Resources.Load<Sprite>("StageSelect/imageNoClear");
 		Sprite spriteLock = Resources.Load<Sprite>("StageSelect/imageLock");
-		_isClearCnt = 0;
+		_clearCnt = 0;
 
 		// Counts the cleared panels first. When all are cleared, the colour picture and share
 		// buttons are shown instead of the grid.
@@ -809,7 +809,7 @@ public class SelectStageManager : MonoBehaviour
 			string qNumStr = qIDArr[i].QId.Replace("id", string.Empty);
 			isClear = _dataManager.GetSaveClearQuestionIsClearFunc( qNumStr );
 			if(isClear){
-				_isClearCnt++;
+				_clearCnt++;
 			}
 		}
 
@@ -817,7 +817,7 @@ public class SelectStageManager : MonoBehaviour
 		yield return StartCoroutine(SetBigmodeImageFunc( _bigmodeBaseIDArr[ _bigmodePageNum ], _imageBigmodeName, "_name" ));
 
 		// ビックモード制覇済み
-		if(_isClearCnt == qIDArr.Length){
+		if(_clearCnt == qIDArr.Length){
 
 			string qNum = _bigmodeBaseIDArr[ _bigmodePageNum ].Replace("id", string.Empty);
 			Debug.Log("ビッグモード　clear qNum : " + Convert.ToInt32(qNum));
@@ -845,7 +845,7 @@ public class SelectStageManager : MonoBehaviour
 			_btnInsta.transform.DOKill();
 			_btnInsta.transform.DOScale( Vector3.one, 0.75f ).SetEase( Ease.OutBack ).SetDelay(1.45f);
 
-			_textClearState.text = "クリア状況z" + _isClearCnt + "/" + (qIDArr.Length) + "z問";
+			_textClearState.text = "クリア状況z" + _clearCnt + "/" + (qIDArr.Length) + "z問";
 			
 		}else{
 		
@@ -867,7 +867,7 @@ public class SelectStageManager : MonoBehaviour
 					btnGO.transform.SetParent( btnParent );
 					btnGO.transform.localScale = Vector3.one;
 
-					Image imageNohasPanel = btnGO.AddComponent<Image>();
+					Image panelImage = btnGO.AddComponent<Image>();
 
 					// 問題でブロックが変わるよ
 					if( isUnlock ){
@@ -875,7 +875,7 @@ public class SelectStageManager : MonoBehaviour
 						btnQ.QNum = Convert.ToInt32( qIDArr[i].QId.Replace("id", string.Empty).Replace("_", string.Empty) );
 						btnQ.QLvNum = Convert.ToInt32( qIDArr[i].QLv );
 						btnQ.QName = qIDArr[i].QName;
-						imageNohasPanel.sprite = spriteNoClear;
+						panelImage.sprite = spriteNoClear;
 
 						GameObject numGO = new GameObject("panelNumGO");
 						numGO.transform.SetParent( btnQ.transform );
@@ -888,11 +888,11 @@ public class SelectStageManager : MonoBehaviour
 						panelNumText.alignment = TextAnchor.MiddleCenter;
 
 					}else{
-						imageNohasPanel.sprite = spriteLock;
+						panelImage.sprite = spriteLock;
 						if( !_btnGetPanelExplain.gameObject.activeSelf ){
 							// A locked panel opens the gacha dialog once the explanation
 							// button is hidden (some panel is unlocked).
-							imageNohasPanel.gameObject.AddComponent<Button>().onClick.AddListener(() => {
+							panelImage.gameObject.AddComponent<Button>().onClick.AddListener(() => {
 								gachaManager.ShowDialogGachaFunc();
 							});
 						}
@@ -914,7 +914,7 @@ public class SelectStageManager : MonoBehaviour
 
 			yield return StartCoroutine(SetBigmodeImageFunc( _bigmodeBaseIDArr[ _bigmodePageNum ], _imageBigmodeBW, "_bw" ));
 
-			_textClearState.text = "クリア状況z" + _isClearCnt + "/" + (qIDArr.Length) + "z問";
+			_textClearState.text = "クリア状況z" + _clearCnt + "/" + (qIDArr.Length) + "z問";
 
 			if( !isUnlockArr.Contains( true ) ){
 				// With nothing unlocked, a copy of the "no panel" image is laid over the grid as
@@ -1065,17 +1065,17 @@ public class SelectStageManager : MonoBehaviour
 	/// １つのビッグモードの絵画に使われる問題群配列をセット
 	/// </summary>
 	private QuestionLoadManager.QuestionDataList[] SetBigmodeArrFunc(){
-		QuestionLoadManager.QuestionDataList[] qArrArr = _statusManager.QuestionDataListsArr[( StatusManager.SelectLevel - 1 )];
+		QuestionLoadManager.QuestionDataList[] levelQArr = _statusManager.QuestionDataListsArr[( StatusManager.SelectLevel - 1 )];
 		QuestionLoadManager.QuestionDataList[] qIDArr = new QuestionLoadManager.QuestionDataList[ 0 ];
 		// 選択した絵画のbase番号（q00_01とかのq00の部分）
 		string bigmodeBase = _bigmodeBaseIDArr[ _bigmodePageNum ];
 
 		// 問題の中からベース番号に属するものは作成する
-		for( int i = 0; i < qArrArr.Length; i++ ){
+		for( int i = 0; i < levelQArr.Length; i++ ){
 			// Membership is a substring match on the base ID, not an exact prefix match.
-			if( qArrArr[i].QId.IndexOf( bigmodeBase ) != -1 ){
+			if( levelQArr[i].QId.IndexOf( bigmodeBase ) != -1 ){
 				Array.Resize<QuestionLoadManager.QuestionDataList>( ref qIDArr, qIDArr.Length + 1 );
-				qIDArr[qIDArr.Length - 1] = qArrArr[i];
+				qIDArr[qIDArr.Length - 1] = levelQArr[i];
 			}
 		}
 
