@@ -14,10 +14,10 @@ public class BtnGetPanelExplain : MonoBehaviour
             //解説パネルが存在しない場合
             if (!GameObject.Find("DialogGetGachaPanelExplain"))
             {
-                GameObject prefab = (GameObject)Instantiate(Resources.Load<GameObject>("Common/DialogGetGachaPanelExplain").gameObject);
-                prefab.SetActive(true);
+                GameObject dialogGO = Instantiate(Resources.Load<GameObject>("Common/DialogGetGachaPanelExplain").gameObject);
+                dialogGO.SetActive(true);
                 // InitFunc is called only after the instance is activated.
-                prefab.GetComponent<DialogGetGachaPanelExplain>().InitFunc();
+                dialogGO.GetComponent<DialogGetGachaPanelExplain>().InitFunc();
             }
         });
     }

@@ -19,11 +19,11 @@ public class BtnSettingCacheClear : MonoBehaviour
 			// cache is still deleted on every tap.
 			if (!GameObject.Find("CanvasDialogCacheClear"))
 			{
-				GameObject sortDialogGO = Instantiate(Resources.Load<GameObject>("Common/CanvasDialogCacheClear")) as GameObject;
-				sortDialogGO.SetActive(true);
-				sortDialogGO.name = "CanvasDialogCacheClear";
-				sortDialogGO.transform.localPosition = Vector3.zero;
-				sortDialogGO.transform.localScale = Vector3.one;
+				GameObject dialogGO = Instantiate(Resources.Load<GameObject>("Common/CanvasDialogCacheClear"));
+				dialogGO.SetActive(true);
+				dialogGO.name = "CanvasDialogCacheClear";
+				dialogGO.transform.localPosition = Vector3.zero;
+				dialogGO.transform.localScale = Vector3.one;
 			}
 		});
 	}

@@ -23,7 +23,7 @@ public class BtnSettingReview : MonoBehaviour
 		{
 			return;
 		}
-		GameObject dialogGO = Instantiate(Resources.Load<GameObject>("Common/CanvasReview")) as GameObject;
+		GameObject dialogGO = Instantiate(Resources.Load<GameObject>("Common/CanvasReview"));
 		dialogGO.name = "CanvasReview";
 		dialogGO.transform.localScale = Vector3.one;
 		dialogGO.transform.localPosition = Vector3.zero;

@@ -15,12 +15,12 @@ public class BtnShowDialogAddStaminaFromCoin : MonoBehaviour
             if( !go )
             {
                 //スタミナが足りていない人のみ購入ダイアログを表示させる
-                GameObject staminaManager = GameObject.Find("StaminaManager");
+                GameObject staminaManagerGO = GameObject.Find("StaminaManager");
                 // Without a StaminaManager in the scene the click does nothing.
-                if( staminaManager )
+                if( staminaManagerGO )
                 {
-                    StaminaManager staminaMgr = staminaManager.GetComponent<StaminaManager>();
-                    int staminaNum = staminaMgr.GetStaminaNumFunc();
+                    StaminaManager staminaManager = staminaManagerGO.GetComponent<StaminaManager>();
+                    int staminaNum = staminaManager.GetStaminaNumFunc();
 
                     // For example, 4 stamina shows the dialog and 5 or more does not.
                     if( staminaNum >= 5 )

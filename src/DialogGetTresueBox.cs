@@ -91,15 +91,15 @@ public class DialogGetTresueBox : MonoBehaviour
     private void UpdateDialogFunc()
     {
         // コイン付与
-        int ret = Random.Range(_minGetCoinNum, _maxGetCoinNum);
+        int getCoinNum = Random.Range(_minGetCoinNum, _maxGetCoinNum);
 
         // なぜかnullなときがあったので、都度参照するように修正 180808 Bug#4031
         if (!_coinManager)
         {
             _coinManager = GameObject.Find("CoinManager").GetComponent<CoinManager>();
         }
-        _coinManager.AddCoinFunc(ret);
-        _textGetCoinNum.text = "x" + ret;
+        _coinManager.AddCoinFunc(getCoinNum);
+        _textGetCoinNum.text = "x" + getCoinNum;
         // 所持数を減らす
         _treasureBoxManager.ConsumeTreasureBoxFunc(1);
 
